@@ -24,14 +24,33 @@ namespace UnityEngine
         [SerializeField] float m_Volume = 1f;
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
+        bool playing;
+        float playedTime;
 
         public float volume { get { return m_Volume; } set { m_Volume = value; } }
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool isPlaying { get { return false; } }
 
-        public void Play() { }
+        /// <summary>From Play until the clip's length has passed, or while it loops.</summary>
+        public bool isPlaying { get { return playing; } }
+
+        /// <summary>Plays the clip from its start; without a clip, nothing.</summary>
+        public void Play()
+        {
+            if (!m_Clip) return;
+            playing = true;
+            playedTime = 0;
+        }
+
+        /// <summary>No sound device: a one-shot is heard by no one and leaves the source as it was.</summary>
         public void PlayOneShot(AudioClip clip) { }
+
+        internal override void Tick()
+        {
+            if (!playing || !enabled) return;
+            playedTime += Time.deltaTime;
+            if (!m_Clip || (!m_Loop && playedTime >= m_Clip.length)) playing = false;
+        }
     }
 
     public class Texture : Object { }
@@ -51,22 +70,75 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white;
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
-        public void SetColor(string propertyName, Color color) { }
-        public void SetFloat(string propertyName, float value) { }
-        public void SetTextureOffset(string propertyName, Vector2 offset) { }
+        public Material() { }
+
+        /// <summary>A renderer's own copy of a material, with its colours and properties.</summary>
+        internal Material(Material source)
+        {
+            name = source.name + " (Instance)";
+            colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
+            offsets = new Dictionary<string, Vector2>(source.offsets);
+        }
+
+        /// <summary>The "_Color" property; white until set.</summary>
+        public Color color
+        {
+            get
+            {
+                Color c;
+                return colors.TryGetValue("_Color", out c) ? c : Color.white;
+            }
+            set { colors["_Color"] = value; }
+        }
+
+        public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
+        public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
+        public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
     }
 
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] Material[] m_Materials = new Material[0];
+        bool ownMaterial;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Material material { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
+
+        /// <summary>The first material; the first get gives the renderer its own copy of it (of a blank one, if it has none).</summary>
+        public Material material
+        {
+            get
+            {
+                if (ownMaterial) return m_Materials[0];
+                if (m_Materials.Length == 0) m_Materials = new Material[1];
+                m_Materials[0] = new Material(m_Materials[0] ?? new Material());
+                ownMaterial = true;
+                return m_Materials[0];
+            }
+            set
+            {
+                if (m_Materials.Length == 0) m_Materials = new Material[1];
+                m_Materials[0] = value;
+                ownMaterial = false;
+            }
+        }
+
         public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } }
-        public Material[] materials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); } }
+
+        public Material[] materials
+        {
+            get { return (Material[])m_Materials.Clone(); }
+            set
+            {
+                m_Materials = (Material[])value.Clone();
+                ownMaterial = false;
+            }
+        }
     }
 
     public class GUITexture : Behaviour
@@ -79,7 +151,21 @@ namespace UnityEngine
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public Rect pixelInset { get { return m_PixelInset; } set { m_PixelInset = value; } }
 
-        public bool HitTest(Vector3 screenPosition) { return false; }
+        /// <summary>
+        /// Whether the point is on the element's screen rect: centred at the position times the
+        /// screen size, localScale times the screen size plus the inset's size, moved by the inset's
+        /// x and y. Enabled and active are the scripts' to check.
+        /// </summary>
+        public bool HitTest(Vector3 screenPosition)
+        {
+            Transform t = transform;
+            float width = t.localScale.x * Screen.width + m_PixelInset.width;
+            float height = t.localScale.y * Screen.height + m_PixelInset.height;
+            float left = t.position.x * Screen.width - width / 2 + m_PixelInset.x;
+            float bottom = t.position.y * Screen.height - height / 2 + m_PixelInset.y;
+            return screenPosition.x >= left && screenPosition.x < left + width
+                && screenPosition.y >= bottom && screenPosition.y < bottom + height;
+        }
     }
 
     public class GUIText : Behaviour
@@ -88,7 +174,7 @@ namespace UnityEngine
         [SerializeField] int m_FontSize;
         [SerializeField] Vector2 m_PixelOffset;
         [SerializeField] Font m_Font;
-        [SerializeField] Material m_Material = new Material();
+        readonly Material m_Material = new Material();
 
         public string text { get { return m_Text; } set { m_Text = value; } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
