@@ -51,7 +51,6 @@ public class GlobeTests : Scene
         Click(earth.level1.transform.position);
         Host.Run(1.5f);
         play = GameObject.Find("PlayBili(Clone)");
-        play.transform.localScale = new Vector3(0.18f, 0.1f, 0.16f); // where iTween.ScaleTo leaves it
         Click(play.transform.position);
         Assert.Equal("level1", GlobalVars.loadingLevel);
         Assert.Equal("Loading", Application.loadedLevelName);

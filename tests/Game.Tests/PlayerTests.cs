@@ -101,8 +101,7 @@ public class PlayerTests : Scene
         Host.Run(3.5f);
 
         Input.SetKey("z", true);
-        Host.Frame();
-        PlayerMovementMotor.currentAnimState.normalizedTime = 0.5f;
+        Host.Run(0.4f);
         monster.Move(new Vector3(0, 0, -3.3f));
         Assert.Equal(GameObject.Find("Hammer(Clone)").GetComponent<HitMonster>().damage + ";", got.got);
     }
