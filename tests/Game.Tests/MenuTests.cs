@@ -234,24 +234,4 @@ public class MenuTests : Scene
         menu.back = Button("back", 0.2f, 0.1f);
         return menu;
     }
-
-    /// <summary>A menu button: a GUITexture a tenth of the screen wide and high, centred at (x, y) of the screen.</summary>
-    static GUITexture Button(string name, float x, float y)
-    {
-        GUITexture button = Add<GUITexture>(name);
-        button.transform.position = new Vector3(x, y, 0);
-        button.transform.localScale = new Vector3(0.1f, 0.1f, 1);
-        return button;
-    }
-
-    /// <summary>A click on the button's middle: the mouse button down for a frame, then up for one.</summary>
-    static void Click(GUITexture button)
-    {
-        Vector3 at = button.transform.position;
-        Input.mousePosition = new Vector3(at.x * Screen.width, at.y * Screen.height, 0);
-        Input.SetMouseButton(0, true);
-        Host.Frame();
-        Input.SetMouseButton(0, false);
-        Host.Frame();
-    }
 }

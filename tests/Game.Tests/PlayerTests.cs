@@ -3,54 +3,6 @@ using Xunit;
 
 public class PlayerTests : Scene
 {
-    /// <summary>Records the messages a level object gets.</summary>
-    public class Calls : MonoBehaviour
-    {
-        public string got = string.Empty;
-        void ActionManager(string action) { got += action + ";"; }
-        void AddForze(float damage) { got += damage + ";"; }
-    }
-
-    static Calls actions;
-
-    /// <summary>A level around the player: camera, floor, HUD, ActionManager, the hammer prefab.</summary>
-    static GameObject Player(Vector3 position, Vector3 initPos)
-    {
-        GlobalVars.playerName = "Bili";
-        GlobalVars.hammerName = GlobalVars.shieldName = 0;
-        GlobalVars.health = 100;
-        GlobalVars.finish = GlobalVars.inAction = PlayerMovementMotor.jumping = false;
-        PlayerMovementMotor.currentAnimState = null;
-        MainCamera().transform.position = new Vector3(0, 3, -10);
-        new GameObject("PlayerInitPos").transform.position = initPos;
-        BoxCollider floor = Add<BoxCollider>("Floor");
-        floor.size = new Vector3(50, 1, 50);
-        floor.transform.position = new Vector3(0, -0.5f, 0);
-        actions = Add<Calls>("ActionManager");
-        foreach (string name in new[] { "hit", "jump", "use", "super", "qarIcon", "banaliIcon", "Pausa" }) Add<GUITexture>(name);
-        Add<GUIText>("goldText");
-        GameObject hammer = new GameObject("Hammer");
-        Resources.Add("Weapons/Bili/Hammer0", hammer);
-        hammer.AddComponent<BoxCollider>().isTrigger = true;
-        HitMonster hit = hammer.AddComponent<HitMonster>();
-        hit.damage = 35;
-        hit._material = new Material();
-
-        GameObject player = new GameObject("Player");
-        player.active = false;
-        player.transform.position = position;
-        player.AddComponent<CharacterController>();
-        player.AddComponent<Animation>();
-        Transform hand = new GameObject("hand").transform;
-        hand.parent = player.transform;
-        hand.localPosition = new Vector3(0, 0, 1.5f);
-        PlayerMovementMotor motor = player.AddComponent<PlayerMovementMotor>();
-        motor._hammer = motor._shield = hand;
-        motor.playerMaterial = new Material();
-        player.active = true;
-        return player;
-    }
-
     [Fact]
     public void PlayerWalksInMovesJumpsLandsAndFinishesTheLevelAtTheDoor()
     {
