@@ -61,6 +61,9 @@ public abstract class Scene : IDisposable
         public string got = string.Empty;
         void ActionManager(string action) { got += action + ";"; }
         void AddForze(float damage) { got += damage + ";"; }
+        void Reborn() { got += "Reborn;"; }
+        void FinishBonus() { got += "FinishBonus;"; }
+        void ShowHide(bool show) { got += "ShowHide " + show + ";"; }
     }
 
     protected static Calls actions;
