@@ -46,6 +46,32 @@ public class MenuTests : Scene
     }
 
     [Fact]
+    public void StoryRaisesALineEachSecondAndCloseShowsTheMenuAgain()
+    {
+        GlobalVars.playerName = "Sili";
+        Calls menu = MainCamera().AddComponent<Calls>();
+        GameObject mesh = new GameObject("StoryMesh");
+        mesh.AddComponent<TextMesh>();
+        Resources.Add("StoryMesh", mesh);
+        StoryText story = Add<StoryText>("StoryManager");
+        story.close = Button("close", 0.9f, 0.9f);
+        story.sclose = new Texture();
+
+        Host.Run(1.5f);
+        TextMesh[] lines = story.gameObject.GetComponentsInChildren<TextMesh>();
+        Assert.Equal(2, lines.Length);
+        Assert.Equal("Long ago two young heroes, Sili and Bili,", lines[0].text);
+        Assert.Equal("kept watch over the magic stones of their world.", lines[1].text);
+        Assert.True(lines[0].transform.position.y > lines[1].transform.position.y);
+        Assert.Same(story.sclose, story.close.texture);
+
+        Click(story.close);
+        Assert.Equal("ShowHide True;", menu.got);
+        Assert.Null(GameObject.Find("StoryManager"));
+        Assert.Null(GameObject.Find("StoryMesh(Clone)"));
+    }
+
+    [Fact]
     public void RateDialogOkOpensTheStoreAndCloses()
     {
         PlayerPrefs.SetInt("RateIt", 3);
@@ -83,44 +109,40 @@ public class MenuTests : Scene
     [Fact]
     public void ShopSellsAnAffordableHammerButNotALockedOne()
     {
-        GlobalVars.playerName = "Bili";
-        GlobalVars.hammerName = 0;
-        PlayerPrefs.SetInt("Money", 1000);
-        new GameObject("goldText").AddComponent<GUIText>();
-        ShopManager shop = MainCamera().AddComponent<ShopManager>();
-        shop.buy = Button("buy", 0.5f, 0.1f);
-        shop.escudoIcon = Button("escudoIcon", 0.1f, 0.9f);
-        shop.hammerIcon = Button("hammerIcon", 0.3f, 0.9f);
-        shop.twitter = Button("twitter", 0.5f, 0.9f);
-        shop.facebook = Button("facebook", 0.7f, 0.9f);
-        shop.back = Button("back", 0.9f, 0.9f);
-        shop.likeText = shop.gameObject.AddComponent<GUIText>();
-        shop.buyIconBili = new Texture();
-        shop.weapon = new GameObject("weapon");
-        shop.hammer = new GameObject("hammers");
-        shop.shield = new GameObject("shields");
-        shop.hammer.transform.parent = shop.shield.transform.parent = shop.weapon.transform;
-        shop.hammersIcon = new HammerIcon[3];
-        shop.shieldsIcon = new HammerIcon[0];
-        GUITexture[] hammers = new GUITexture[3];
-        for (int i = 0; i < 3; i++)
-        {
-            hammers[i] = Button("hammer" + i, 0.2f + 0.3f * i, 0.5f);
-            hammers[i].transform.parent = shop.hammer.transform;
-            shop.hammersIcon[i] = new HammerIcon { price = 400 * i * i };
-        }
+        ShopManager shop = Shop(1000, 0, 400, 1600);
 
-        Click(hammers[2]);
+        Click(Hammer(2));
         Click(shop.buy);
         Assert.Equal(0, PlayerPrefs.GetInt("BiliHammerEquip"));
         Assert.Equal(1000, PlayerPrefs.GetInt("Money"));
 
-        Click(hammers[1]);
+        Click(Hammer(1));
         Click(shop.buy);
         Assert.Equal(600, PlayerPrefs.GetInt("Money"));
         Assert.Equal(1, PlayerPrefs.GetInt("BiliHammerOwned"));
         Assert.Equal(1, PlayerPrefs.GetInt("BiliHammerEquip"));
         Assert.Equal(1, GlobalVars.hammerName);
+    }
+
+    [Fact]
+    public void ShopShowsHammersEquippedOwnedAffordableOrLockedByPrice()
+    {
+        PlayerPrefs.SetInt("BiliHammerOwned", 1);
+        ShopManager shop = Shop(300, 0, 200, 500, 1500);
+        HammerIcon[] icons = shop.hammersIcon;
+        Host.Frame();
+        Assert.Same(icons[0].equipped, Hammer(0).texture);
+        Assert.Same(icons[1].owned, Hammer(1).texture);
+        Assert.Same(icons[2].unlocked, Hammer(2).texture);
+        Assert.Same(icons[3].locked, Hammer(3).texture);
+        Click(Hammer(2));
+        Assert.Equal(0.2f, shop.buy.color.a);
+
+        Click(shop.twitter);
+        Host.Run(2);
+        Click(Hammer(2));
+        Assert.Equal(0.5f, shop.buy.color.a);
+        Assert.Same(icons[3].locked, Hammer(3).texture);
     }
 
     [Fact]
@@ -222,6 +244,38 @@ public class MenuTests : Scene
         Assert.Equal("50.00", text.text);
         Assert.False(bare.enabled);
     }
+
+    /// <summary>The shop on the main camera, for Bili with hammer 0 equipped, its hammers priced as given.</summary>
+    static ShopManager Shop(int money, params int[] prices)
+    {
+        GlobalVars.playerName = "Bili";
+        GlobalVars.hammerName = 0;
+        PlayerPrefs.SetInt("Money", money);
+        new GameObject("goldText").AddComponent<GUIText>();
+        ShopManager shop = MainCamera().AddComponent<ShopManager>();
+        shop.buy = Button("buy", 0.5f, 0.1f);
+        shop.escudoIcon = Button("escudoIcon", 0.1f, 0.9f);
+        shop.hammerIcon = Button("hammerIcon", 0.3f, 0.9f);
+        shop.twitter = Button("twitter", 0.5f, 0.9f);
+        shop.facebook = Button("facebook", 0.7f, 0.9f);
+        shop.back = Button("back", 0.9f, 0.9f);
+        shop.likeText = shop.gameObject.AddComponent<GUIText>();
+        shop.buyIconBili = new Texture();
+        shop.weapon = new GameObject("weapon");
+        shop.hammer = new GameObject("hammers");
+        shop.shield = new GameObject("shields");
+        shop.hammer.transform.parent = shop.shield.transform.parent = shop.weapon.transform;
+        shop.hammersIcon = new HammerIcon[prices.Length];
+        shop.shieldsIcon = new HammerIcon[0];
+        for (int i = 0; i < prices.Length; i++)
+        {
+            Button("hammer" + i, 0.2f + 0.2f * i, 0.5f).transform.parent = shop.hammer.transform;
+            shop.hammersIcon[i] = new HammerIcon { price = prices[i], locked = new Texture(), unlocked = new Texture(), owned = new Texture(), equipped = new Texture() };
+        }
+        return shop;
+    }
+
+    static GUITexture Hammer(int i) { return GameObject.Find("hammer" + i).guiTexture; }
 
     /// <summary>Planet select on the main camera, for Bili, with no planet chosen yet.</summary>
     static Planets PlanetMenu()
