@@ -87,6 +87,36 @@ public class LevelTests : Scene
     }
 
     [Fact]
+    public void ShowObjectiveToursTheStonesAndTheHolyFireWithTheHelpText()
+    {
+        Transform camera = Level(false).transform;
+        Transform stones = new GameObject("Qarer").transform;
+        for (int i = 1; i <= 5; i++)
+        {
+            Transform stone = new GameObject("Qar" + i).transform;
+            stone.position = new Vector3(10 * i, 0, 0);
+            stone.parent = stones;
+        }
+        new GameObject("HolyFireCenter").transform.position = new Vector3(60, 0, 0);
+        GameObject help = new GameObject("HelpText");
+        help.AddComponent<GUIText>();
+        help.AddComponent<AnimatedText>().tx = new[] { "Find the stones", "Bring them to the fire" };
+        Resources.Add("HelpText", help);
+        Host.Run(1);
+
+        camera.SendMessage("SetAction", "ShowObjective");
+        Host.Run(1.5f);
+        Assert.Equal(10f, camera.position.x, 2);
+        Assert.Equal("Find the stones", GameObject.Find("HelpText(Clone)").guiText.text);
+        Host.Run(10);
+        Assert.Equal(60f, camera.position.x, 2);
+        Assert.Equal("Bring them to the fire", GameObject.Find("HelpText(Clone)").guiText.text);
+        Host.Run(4);
+        Assert.Equal(2f, camera.position.x, 2);
+        Assert.Null(GameObject.Find("HelpText(Clone)"));
+    }
+
+    [Fact]
     public void SidePlateShowsTheHerosPlate()
     {
         GlobalVars.playerName = "Sili";
