@@ -61,6 +61,12 @@ public abstract class Scene : IDisposable
         public string got = string.Empty;
         void ActionManager(string action) { got += action + ";"; }
         void AddForze(float damage) { got += damage + ";"; }
+        void WideScreen(string action) { got += "Wide " + action + ";"; }
+        void UnWideScreen() { got += "Unwide;"; }
+        void Open() { got += "Open;"; }
+        void Close() { got += "Close;"; }
+        void Flash(Color color) { got += "Flash;"; }
+        void ShowText(Vector2 help) { got += "Help " + help.x + ";"; }
     }
 
     protected static Calls actions;
