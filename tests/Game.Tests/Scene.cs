@@ -64,6 +64,12 @@ public abstract class Scene : IDisposable
         void Reborn() { got += "Reborn;"; }
         void FinishBonus() { got += "FinishBonus;"; }
         void ShowHide(bool show) { got += "ShowHide " + show + ";"; }
+        void WideScreen(string action) { got += "Wide " + action + ";"; }
+        void UnWideScreen() { got += "Unwide;"; }
+        void Open() { got += "Open;"; }
+        void Close() { got += "Close;"; }
+        void Flash(Color color) { got += "Flash;"; }
+        void ShowText(Vector2 help) { got += "Help " + help.x + ";"; }
     }
 
     protected static Calls actions;
