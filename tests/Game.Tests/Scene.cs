@@ -61,6 +61,7 @@ public abstract class Scene : IDisposable
         public string got = string.Empty;
         void ActionManager(string action) { got += action + ";"; }
         void AddForze(float damage) { got += damage + ";"; }
+        void GetHitted(int amount) { got += amount + ";"; }
     }
 
     protected static Calls actions;
