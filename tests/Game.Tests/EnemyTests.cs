@@ -145,4 +145,66 @@ public class EnemyTests : Scene
         Assert.Equal(0, Count("Bomb"));
         Assert.Equal(0, GlobalVars.enemies);
     }
+
+    /// <summary>A flying enemy as its prefab holds it: rigidbody, sphere collider, animation, motor.</summary>
+    static EnemyMovementMotor Flyer(Vector3 position)
+    {
+        GlobalVars.inAction = GlobalVars.isPause = false;
+        GameObject enemy = new GameObject("Enemy1");
+        enemy.transform.position = position;
+        enemy.AddComponent<Rigidbody>();
+        enemy.AddComponent<SphereCollider>();
+        enemy.AddComponent<Animation>();
+        return enemy.AddComponent<EnemyMovementMotor>();
+    }
+
+    [Fact]
+    public void FlyingEnemyLandsFliesAtThePlayerStrikesRechargesAndDiesWithCoins()
+    {
+        GlobalVars.enemies = GlobalVars.enemiesInArea = 1;
+        GlobalVars.dragonsKilled = 0;
+        Calls player = Ground(new Vector3(0, 0.5f, 0));
+        Prefab("Bomb", "Bomb");
+        for (int i = 1; i <= 5; i++) Prefab("Kopek" + i, "Coin");
+        EnemyMovementMotor enemy = Flyer(new Vector3(6, 3, 0));
+        Transform body = enemy.transform;
+
+        Host.Run(2);
+        Assert.Equal(new Vector3(6, 0.5f, 0), body.position);
+        Host.Run(2.5f);
+        Assert.True(body.position.x < 4);
+        Assert.Equal(string.Empty, player.got);
+        Host.Run(1);
+        Assert.Equal("30;", player.got);
+        Assert.True(Vector3.Distance(body.position, player.transform.position) <= 1);
+        Host.Run(2);
+        Assert.Equal("30;", player.got);
+
+        enemy.SendMessage("AddForze", 100);
+        Host.Run(0.6f);
+        Assert.Equal(1, Count("Bomb"));
+        Assert.True(Count("Coin") > 0);
+        Host.Run(0.5f);
+        Assert.False(enemy);
+        Assert.Equal(0, GlobalVars.enemies);
+        Assert.Equal(0, GlobalVars.enemiesInArea);
+        Assert.Equal(1, GlobalVars.dragonsKilled);
+    }
+
+    [Fact]
+    public void FlyingEnemyTurnsTowardThePlayerOnEitherSide()
+    {
+        Calls player = Ground(new Vector3(-6, 0.5f, 0));
+        Transform enemy = Flyer(new Vector3(0, 3, 0)).transform;
+        Host.Run(2.2f);
+        Assert.Equal(-1f, enemy.forward.x, 2);
+
+        player.transform.position = new Vector3(0, 0.5f, 6); // on its right: it turns right, then left
+        Host.Run(2);
+        float right = enemy.forward.z;
+        Assert.True(right > 0.5f);
+        player.transform.position = new Vector3(0, 0.5f, -6);
+        Host.Run(2);
+        Assert.True(enemy.forward.z < right - 0.4f);
+    }
 }
