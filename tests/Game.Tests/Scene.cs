@@ -70,6 +70,7 @@ public abstract class Scene : IDisposable
         void Close() { got += "Close;"; }
         void Flash(Color color) { got += "Flash;"; }
         void ShowText(Vector2 help) { got += "Help " + help.x + ";"; }
+        void GetHitted(int amount) { got += amount + ";"; }
     }
 
     protected static Calls actions;
