@@ -61,6 +61,9 @@ public abstract class Scene : IDisposable
         public string got = string.Empty;
         void ActionManager(string action) { got += action + ";"; }
         void AddForze(float damage) { got += damage + ";"; }
+        void AddForze(Vector3 from) { got += from + ";"; }
+        void GetHitted(int damage) { got += damage + ";"; }
+        void ShowText(Vector2 text) { got += "help" + text.x + ";"; }
     }
 
     protected static Calls actions;
