@@ -71,6 +71,7 @@ public abstract class Scene : IDisposable
         void Flash(Color color) { got += "Flash;"; }
         void ShowText(Vector2 help) { got += "Help " + help.x + ";"; }
         void GetHitted(int amount) { got += amount + ";"; }
+        void AddForze(Vector3 from) { got += from + ";"; }
     }
 
     protected static Calls actions;
