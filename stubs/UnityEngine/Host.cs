@@ -298,7 +298,7 @@ namespace UnityEngine
             c.destroyed = true;
             components.Remove(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb == null) return;
+            if (ReferenceEquals(mb, null)) return;
             StopCoroutines(mb);
             CancelInvoke(mb);
             if (mb.awoken) Call(mb, "OnDestroy");
