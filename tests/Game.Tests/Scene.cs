@@ -61,6 +61,8 @@ public abstract class Scene : IDisposable
         public string got = string.Empty;
         void ActionManager(string action) { got += action + ";"; }
         void AddForze(float damage) { got += damage + ";"; }
+        void GetHitted(int amount) { got += "GetHitted " + amount + ";"; }
+        void SetLookFactor() { got += "SetLookFactor;"; }
     }
 
     protected static Calls actions;
