@@ -72,4 +72,87 @@ public class BossTests : Scene
         Assert.Equal(0, GlobalVars.enemiesInArea);
         Assert.Equal(1, GlobalVars.dragonsKilled);
     }
+
+    [Fact]
+    public void DragonBossJumpsAndItsLandingHitsThePlayerShowsItsHealthBarAfterAHitAndDiesWithCoinsAndPickups()
+    {
+        Calls player = Level(new Vector3(0, 1, 3));
+        player.gameObject.AddComponent<CharacterController>().radius = 0.3f;
+        DragonBossMovementMotor boss = Enemy<DragonBossMovementMotor>("DragonBoss", new Vector3(0, 1, 0), typeof(CharacterController), typeof(Calls));
+        boss.GetComponent<CharacterController>().radius = 0.3f;
+        boss.speed = 2;
+        BoxCollider front = new GameObject("Front").AddComponent<BoxCollider>();
+        front.isTrigger = true;
+        front.gameObject.AddComponent<BossExtraCollider>();
+        front.transform.parent = boss.transform;
+        front.transform.localPosition = new Vector3(0, 0, 1.5f);
+
+        float top = 0;
+        for (int i = 0; i < 250; i++, top = Mathf.Max(top, boss.transform.position.y)) Host.Frame();
+        Assert.True(top > 3);
+        Assert.Equal(1f, boss.transform.position.y, 3);
+        Assert.Equal("GetHitted 30;", player.got);
+        Assert.StartsWith("SetLookFactor;", boss.GetComponent<Calls>().got);
+
+        boss.SendMessage("AddForze", 30);
+        Host.Frame();
+        Assert.Equal(42f, boss.size.x, 3);
+        Host.Run(3);
+        boss.health = 40;
+        Host.Frame();
+        Assert.Equal(42f, boss.size.x, 3);
+
+        boss.SendMessage("AddForze", 40);
+        Host.Run(1.1f);
+        Assert.False(boss);
+        Assert.True(Loot("Kopek") > 0);
+        Assert.True(Loot("Vida") + Loot("Shield") + Loot("Hammer") + Loot("SuperHit") > 0);
+        Assert.Equal(0, GlobalVars.enemies);
+        Assert.Equal(1, GlobalVars.dragonsKilled);
+    }
+
+    [Fact]
+    public void FlyingBossLandsFliesToThePlayerBreathesFireFromItsMouthAndDiesWithCoinsAndPickups()
+    {
+        Calls player = Level(new Vector3(0, 0.5f, 10));
+        Resources.Add("BossFire", new GameObject("BossFire"));
+        BossMovementMotor boss = Enemy<BossMovementMotor>("Boss", new Vector3(0, 2, 0), typeof(Rigidbody), typeof(BoxCollider));
+        boss.mouth = new GameObject("mouth").transform;
+        boss.mouth.parent = boss.transform;
+        boss.mouth.localPosition = new Vector3(0, 0, 0.6f);
+        boss._bossFire = "BossFire";
+        boss.hitDistance = 2;
+        boss.hitTime = 2;
+
+        Host.Run(2);
+        Assert.Equal(0.5f, boss.transform.position.y, 3);
+        GameObject fire = null;
+        for (int i = 0; i < 500 && !fire; i++, fire = GameObject.Find("BossFire(Clone)")) Host.Frame();
+        Assert.True(Vector3.Distance(boss.transform.position, player.transform.position) < 2);
+        Assert.Equal(boss.transform, fire.transform.parent);
+        Assert.Equal(boss.mouth.position, fire.transform.position);
+
+        boss.SendMessage("AddForze", 100);
+        Host.Run(1.1f);
+        Assert.False(boss);
+        Assert.False(fire);
+        Assert.True(Loot("Kopek") > 0);
+        Assert.True(Loot("Vida") + Loot("Shield") + Loot("Hammer") + Loot("SuperHit") > 0);
+        Assert.Equal(0, GlobalVars.enemies);
+        Assert.Equal(1, GlobalVars.dragonsKilled);
+    }
+
+    [Fact]
+    public void FlyingBossTurnsTowardsThePlayerOnItsRightAndOnItsLeft()
+    {
+        Calls player = Level(new Vector3(0, 0.5f, 10));
+        BossMovementMotor boss = Enemy<BossMovementMotor>("Boss", new Vector3(0, 0.5f, 0), typeof(Rigidbody), typeof(BoxCollider));
+        Host.Run(2);
+        player.transform.position = new Vector3(100, 0.5f, 0);
+        Host.Run(1);
+        Assert.True(boss.transform.forward.x > 0.2f);
+        player.transform.position = new Vector3(-100, 0.5f, 0);
+        Host.Run(2);
+        Assert.True(boss.transform.forward.x < -0.3f);
+    }
 }
