@@ -133,9 +133,10 @@ public class BossTests : Scene
         Assert.Equal(boss.mouth.position, fire.transform.position);
 
         boss.SendMessage("AddForze", 100);
+        Host.Frame();
+        Assert.False(fire);
         Host.Run(1.1f);
         Assert.False(boss);
-        Assert.False(fire);
         Assert.True(Loot("Kopek") > 0);
         Assert.True(Loot("Vida") + Loot("Shield") + Loot("Hammer") + Loot("SuperHit") > 0);
         Assert.Equal(0, GlobalVars.enemies);
@@ -154,5 +155,58 @@ public class BossTests : Scene
         player.transform.position = new Vector3(-100, 0.5f, 0);
         Host.Run(2);
         Assert.True(boss.transform.forward.x < -0.3f);
+    }
+
+    static BossScript GroundBoss(Vector3 at, GameObject inner)
+    {
+        BossScript boss = Enemy<BossScript>("GroundBoss", at, typeof(CharacterController));
+        boss.speed = 2;
+        boss.hitDistance = 2;
+        boss.pivot = new GameObject("pivot").transform;
+        boss.pivot.position = at + new Vector3(6, 0, 0);
+        boss.fire = new GameObject("fire").AddComponent<ParticleEmitter>();
+        boss.fire.emit = false;
+        boss.innerObject = inner;
+        return boss;
+    }
+
+    [Fact]
+    public void GroundBossCirclesItsPivotSpinsWithFireWhenCloseAndDiesWithCoinsDroppingItsInnerObjectUnlessTheDoorIsOpen()
+    {
+        GlobalVars.action = null;
+        Calls player = Level(new Vector3(0, 1, 4));
+        GameObject inner = new GameObject("Inner");
+        inner.tag = "Loot";
+        Resources.Add("Inner", inner);
+        BossScript boss = GroundBoss(new Vector3(0, 1, 0), inner);
+
+        Host.Run(1);
+        Assert.True(boss.transform.position.x > 1);
+        Assert.True(boss.transform.forward.x > 0.9f);
+
+        player.transform.position = boss.transform.position + new Vector3(0, 0, 1.5f);
+        Host.Frame();
+        Vector3 at = boss.transform.position, facing = boss.transform.forward;
+        Host.Run(1);
+        Assert.True(boss.fire.emit);
+        Assert.Equal(facing, boss.transform.forward);
+        Host.Run(2);
+        Assert.Equal(at, boss.transform.position);
+        Assert.NotEqual(facing, boss.transform.forward);
+        Host.Run(1.2f);
+        Assert.False(boss.fire.emit);
+
+        for (int hit = 0; hit < 3; hit++, Host.Frame()) boss.SendMessage("AddForze", 35);
+        Host.Run(1.1f);
+        Assert.False(boss);
+        Assert.InRange(Loot("Kopek1"), 4, 9);
+        Assert.Equal(1, Loot("Inner"));
+
+        GlobalVars.action = "DoorOpen";
+        boss = GroundBoss(new Vector3(0, 1, 10), inner);
+        for (int hit = 0; hit < 3; hit++, Host.Frame()) boss.SendMessage("AddForze", 35);
+        Host.Run(1.1f);
+        Assert.False(boss);
+        Assert.Equal(1, Loot("Inner"));
     }
 }
