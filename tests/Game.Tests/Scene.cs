@@ -72,6 +72,7 @@ public abstract class Scene : IDisposable
         void ShowText(Vector2 help) { got += "Help " + help.x + ";"; }
         void GetHitted(int amount) { got += amount + ";"; }
         void AddForze(Vector3 from) { got += from + ";"; }
+        void SetLookFactor() { got += "SetLookFactor;"; }
     }
 
     protected static Calls actions;
