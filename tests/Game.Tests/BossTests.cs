@@ -105,10 +105,7 @@ public class BossTests : Scene
         boss.SendMessage("AddForze", 40);
         Host.Run(1.1f);
         Assert.False(boss);
-        Assert.True(Loot("Kopek") > 0);
-        Assert.True(Loot("Vida") + Loot("Shield") + Loot("Hammer") + Loot("SuperHit") > 0);
-        Assert.Equal(0, GlobalVars.enemies);
-        Assert.Equal(1, GlobalVars.dragonsKilled);
+        DiedWithCoinsAndPickups();
     }
 
     [Fact]
@@ -137,10 +134,7 @@ public class BossTests : Scene
         Assert.False(fire);
         Host.Run(1.1f);
         Assert.False(boss);
-        Assert.True(Loot("Kopek") > 0);
-        Assert.True(Loot("Vida") + Loot("Shield") + Loot("Hammer") + Loot("SuperHit") > 0);
-        Assert.Equal(0, GlobalVars.enemies);
-        Assert.Equal(1, GlobalVars.dragonsKilled);
+        DiedWithCoinsAndPickups();
     }
 
     [Fact]
@@ -208,5 +202,14 @@ public class BossTests : Scene
         Host.Run(1.1f);
         Assert.False(boss);
         Assert.Equal(1, Loot("Inner"));
+    }
+
+    /// <summary>A boss's death: coins and pickups dropped, the counters down and its kill counted.</summary>
+    static void DiedWithCoinsAndPickups()
+    {
+        Assert.True(Loot("Kopek") > 0);
+        Assert.True(Loot("Vida") + Loot("Shield") + Loot("Hammer") + Loot("SuperHit") > 0);
+        Assert.Equal(0, GlobalVars.enemies);
+        Assert.Equal(1, GlobalVars.dragonsKilled);
     }
 }
