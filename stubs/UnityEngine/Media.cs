@@ -26,12 +26,13 @@ namespace UnityEngine
         [SerializeField] bool m_Loop;
         bool playing;
         float playedTime;
+        float playLength;
 
         public float volume { get { return m_Volume; } set { m_Volume = value; } }
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
-        /// <summary>From Play until the clip's length has passed, or while it loops.</summary>
+        /// <summary>From Play or PlayOneShot until the clip's length has passed, or while it loops.</summary>
         public bool isPlaying { get { return playing; } }
 
         /// <summary>Plays the clip from its start; without a clip, nothing.</summary>
@@ -40,16 +41,23 @@ namespace UnityEngine
             if (!m_Clip) return;
             playing = true;
             playedTime = 0;
+            playLength = m_Clip.length;
         }
 
-        /// <summary>No sound device: a one-shot is heard by no one and leaves the source as it was.</summary>
-        public void PlayOneShot(AudioClip clip) { }
+        /// <summary>Plays that clip once over the source's own; a null clip, nothing.</summary>
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (!clip) return;
+            playLength = playing ? Mathf.Max(playLength - playedTime, clip.length) : clip.length;
+            playing = true;
+            playedTime = 0;
+        }
 
         internal override void Tick()
         {
             if (!playing || !enabled) return;
             playedTime += Time.deltaTime;
-            if (!m_Clip || (!m_Loop && playedTime >= m_Clip.length)) playing = false;
+            if (!m_Loop && playedTime >= playLength) playing = false;
         }
     }
 

@@ -334,7 +334,7 @@ public class MechanismTests : Scene
     }
 
     [Fact]
-    public void BallAndHammerSoundsFadeWithDistanceToThePlayerWhileSoundIsOn()
+    public void BallAndHammerSoundsFadeWithDistanceToThePlayerWhileSoundIsOnAndAMartiHitPlays()
     {
         GlobalVars.isSound = 1;
         Transform player = PlayerMovementMotor._transform = new GameObject("Player").transform;
@@ -357,5 +357,15 @@ public class MechanismTests : Scene
         Host.Frame();
         Assert.Equal(0f, ball.volume);
         Assert.Equal(1 / 1.5f, marti.audio.volume, 4);
+
+        marti.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Rigidbody hammer = Add<Rigidbody>("hammer");
+        hammer.tag = "Marti";
+        hammer.isKinematic = true;
+        hammer.gameObject.AddComponent<BoxCollider>();
+        Assert.False(marti.audio.isPlaying);
+        hammer.transform.position = marti.transform.position;
+        Host.Frame();
+        Assert.True(marti.audio.isPlaying);
     }
 }
