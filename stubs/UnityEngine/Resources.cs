@@ -58,11 +58,6 @@ namespace UnityEngine
 
         static string LastPart(string path) { return path.Substring(path.LastIndexOf('/') + 1); }
 
-        internal static void Reset()
-        {
-            foreach (Object asset in assets.Values)
-                if (asset is GameObject) Host.objects.Remove((GameObject)asset);
-            assets.Clear();
-        }
+        internal static void Reset() { assets.Clear(); }
     }
 }
