@@ -145,23 +145,24 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Moves the mover's object along one axis by d, stopping at the nearest face of a solid box
-        /// (not a trigger, not on the same object, not ignored) that it would enter; boxes it
-        /// already sinks into don't stop it. The boxes it stopped at go into hits; true if it stopped.
+        /// Moves the mover's object along one axis by d, stopping at the first face of a solid box
+        /// (not a trigger, not on the same object, not ignored) that its path meets, however thin;
+        /// a box it already sinks into stops it only when the move would take it deeper into that
+        /// box on this axis. The boxes it stopped at go into hits; true if it stopped.
         /// </summary>
         internal static bool Sweep(Collider mover, int axis, float d, List<Collider> hits)
         {
             if (d == 0) return false;
             Box from = mover.box;
-            Box to = new Box { min = from.min + Box.Along(axis, d), max = from.max + Box.Along(axis, d) };
+            Box path = new Box { min = from.min + Box.Along(axis, System.Math.Min(d, 0)), max = from.max + Box.Along(axis, System.Math.Max(d, 0)) };
             float allowed = d;
             List<Collider> stops = new List<Collider>();
             foreach (Collider c in Colliders())
             {
                 if (c.isTrigger || c.gameObject == mover.gameObject || Ignored(mover, c)) continue;
                 Box b = c.box;
-                if (!to.Overlaps(b) || from.Overlaps(b)) continue;
-                float gap = d > 0 ? Box.Get(b.min, axis) - Box.Get(from.max, axis) : Box.Get(b.max, axis) - Box.Get(from.min, axis);
+                if (!path.Overlaps(b) || from.Overlaps(b) && !Deeper(from, b, axis, d)) continue;
+                float gap = from.Overlaps(b) ? 0 : d > 0 ? Box.Get(b.min, axis) - Box.Get(from.max, axis) : Box.Get(b.max, axis) - Box.Get(from.min, axis);
                 if (stops.Count > 0 && System.Math.Abs(gap - allowed) <= Box.Skin) stops.Add(c);
                 else if (d > 0 ? gap < allowed : gap > allowed)
                 {
@@ -173,6 +174,14 @@ namespace UnityEngine
             mover.transform.position = mover.transform.position + Box.Along(axis, allowed);
             hits.AddRange(stops);
             return stops.Count > 0;
+        }
+
+        /// <summary>Whether moving by d takes a mover that overlaps the box towards the box's middle, unless it lies within the box on that axis.</summary>
+        static bool Deeper(Box mover, Box b, int axis, float d)
+        {
+            if (Box.Get(mover.min, axis) >= Box.Get(b.min, axis) && Box.Get(mover.max, axis) <= Box.Get(b.max, axis)) return false;
+            float towards = Box.Get(b.min, axis) + Box.Get(b.max, axis) - Box.Get(mover.min, axis) - Box.Get(mover.max, axis);
+            return d > 0 ? towards > 0 : towards < 0;
         }
 
         /// <summary>One physics step: moves the rigidbodies, then sends the trigger messages.</summary>

@@ -132,9 +132,12 @@ public class EnemyTests : Scene
         Host.Run(0.6f);
         Assert.Equal(2, Bites(Log));
 
+        Host.Run(3.6f);
+        Assert.Equal(3, Bites(Log));
         monster.SendMessage("AddForze", 35);
         monster.SendMessage("AddForze", 35);
-        Host.Frame();
+        Host.Run(1);
+        Assert.InRange(monster.transform.position.y, 0.9f, 1.1f);
         Assert.True(monster);
         Assert.Equal(0, Count("Coin"));
         monster.SendMessage("AddForze", 35);

@@ -13,9 +13,12 @@ public class PlayerTests : Scene
         BoxCollider door = Add<BoxCollider>("Door2Collider");
         door.isTrigger = true;
         door.transform.position = new Vector3(9, 1, 2);
+        GlobalVars.inAction = true;
 
         Host.Run(3.5f);
         Assert.InRange(player.position.z, 2f, 2.1f);
+        Host.Run(0.5f);
+        GlobalVars.inAction = false;
         Assert.Equal(1f, player.position.y, 3);
 
         Input.SetAxis("Horizontal", 1);
