@@ -237,11 +237,7 @@ namespace UnityEngine
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.destroyed) continue;
                 if (now) Wake(mb);
-                else
-                {
-                    StopCoroutines(mb);
-                    CancelInvoke(mb);
-                }
+                else StopCoroutines(mb);
             }
         }
 

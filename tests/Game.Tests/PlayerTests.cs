@@ -36,7 +36,18 @@ public class PlayerTests : Scene
         Assert.Equal(1f, player.position.y, 3);
         Assert.False(PlayerMovementMotor.jumping);
 
+        GlobalVars.health = 0;
+        Host.Run(3);
+        Assert.False(player.gameObject.active);
+        GlobalVars.health = 100;
+        player.gameObject.SetActiveRecursively(true); // as Sidescroll respawns it
+        GameObject lever = new GameObject("Lever");
+        lever.tag = "Action";
+        lever.transform.position = player.position;
         GlobalVars.coins = 75;
+        Host.Run(0.5f);
+        Assert.True(GameObject.Find("use").guiTexture.enabled);
+        Assert.Contains("000075", GameObject.Find("goldText").guiText.text);
         Input.SetAxis("Horizontal", 1);
         Host.Run(6);
         Assert.Equal("Finish;", actions.got);
