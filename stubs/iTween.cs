@@ -14,6 +14,7 @@ public class iTween : MonoBehaviour
     static GameObject fade;
 
     Kind kind;
+    Vector3 asked;
     Vector3 amount;
     float duration;
     float elapsed;
@@ -29,7 +30,7 @@ public class iTween : MonoBehaviour
 
     public static void MoveTo(GameObject target, Vector3 position, float time)
     {
-        Launch(target, Kind.Move, position - target.transform.position, time);
+        Launch(target, Kind.Move, position - target.transform.position, time, position);
     }
 
     public static void MoveTo(GameObject target, Hashtable args)
@@ -43,7 +44,7 @@ public class iTween : MonoBehaviour
 
     public static void ScaleTo(GameObject target, Vector3 scale, float time)
     {
-        Launch(target, Kind.Scale, scale - target.transform.localScale, time);
+        Launch(target, Kind.Scale, scale - target.transform.localScale, time, scale);
     }
 
     public static void ScaleBy(GameObject target, Vector3 amount, float time)
@@ -71,12 +72,12 @@ public class iTween : MonoBehaviour
 
     public static void CameraFadeTo(float amount, float time)
     {
-        if (fade) Launch(fade, Kind.Fade, new Vector3(fade.guiTexture.color.a, amount, 0), time);
+        if (fade) Launch(fade, Kind.Fade, new Vector3(fade.guiTexture.color.a, amount, 0), time, new Vector3(0, amount, 0));
     }
 
     public static void CameraFadeFrom(float amount, float time)
     {
-        if (fade) Launch(fade, Kind.Fade, new Vector3(amount, fade.guiTexture.color.a, 0), time);
+        if (fade) Launch(fade, Kind.Fade, new Vector3(amount, fade.guiTexture.color.a, 0), time, new Vector3(amount, 0, 0));
     }
 
     static float Key(Hashtable args, string key, float absent)
@@ -86,19 +87,25 @@ public class iTween : MonoBehaviour
 
     static Vector3 Amount(Hashtable args) { return new Vector3(Key(args, "x", 0), Key(args, "y", 0), Key(args, "z", 0)); }
 
-    /// <summary>Adds the tween to the target, stopping an older one of the same kind there.</summary>
-    static void Launch(GameObject target, Kind kind, Vector3 amount, float time)
+    /// <summary>
+    /// Adds the tween to the target, stopping an older one of the same kind there; it is dropped
+    /// when one of the same kind, asked with the same arguments, is still running there.
+    /// </summary>
+    static void Launch(GameObject target, Kind kind, Vector3 amount, float time, Vector3? asked = null)
     {
         Kind group = Group(kind);
-        foreach (Component c in target.components.ToArray())
+        iTween[] running = Array.ConvertAll(target.components.ToArray(), c => c as iTween);
+        foreach (iTween older in running)
+            if (older != null && !older.destroyed && older.enabled && older.kind == kind && older.asked == (asked ?? amount) && older.duration == time) return;
+        foreach (iTween older in running)
         {
-            iTween older = c as iTween;
             if (older == null || older.destroyed || !older.enabled || Group(older.kind) != group) continue;
             older.enabled = false;
             Destroy(older);
         }
         iTween tween = target.AddComponent<iTween>();
         tween.kind = kind;
+        tween.asked = asked ?? amount;
         tween.amount = amount;
         tween.duration = time;
         tween.startRotation = target.transform.rotation;
@@ -125,7 +132,7 @@ public class iTween : MonoBehaviour
     {
         Transform t = transform;
         float eased = p * p * (3 - 2 * p);
-        float swing = (float)Math.Sin(p * Math.PI * 4) * (1 - p);
+        float swing = p >= 1 ? 0 : (float)(Math.Pow(2, -10 * p) * Math.Sin(2 * Math.PI * p / 0.3));
         Vector3 now;
         switch (kind)
         {

@@ -204,6 +204,8 @@ public class MechanismTests : Scene
         Host.Run(1);
         Assert.True(first.position.y < 1);
         Assert.Equal(2f, second.position.y);
+        Host.Run(0.4f);
+        Assert.Equal(0f, first.position.y, 1);
     }
 
     [Fact]
