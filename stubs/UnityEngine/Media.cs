@@ -28,7 +28,7 @@ namespace UnityEngine
         float playedTime;
         float playLength;
 
-        public float volume { get { return m_Volume; } set { m_Volume = value; } }
+        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp(value, 0, 1); } }
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 

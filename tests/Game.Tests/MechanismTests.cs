@@ -354,6 +354,9 @@ public class MechanismTests : Scene
         Host.Frame();
         Assert.Equal(1 / 1.5f, ball.volume, 4);
         Assert.True(ball.isPlaying);
+        player.position = new Vector3(1.6f, 0, 0);
+        Host.Frame();
+        Assert.Equal(1f, ball.volume);
         Assert.Equal(0f, marti.audio.volume);
         player.position = new Vector3(-8, 0, 0);
         Host.Frame();
