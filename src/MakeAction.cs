@@ -41,7 +41,7 @@ public class MakeAction : MonoBehaviour {
 	
 	void  Action (){
 		if (!isExecuted) {
-			if (_transform.localPosition.y > yPosEnd) {
+			if (_transform.position.y > yPosEnd) {
 				// Sinks 2 units per second of calls, clamped so it never passes yPosEnd.
 				float y = _transform.position.y - (Time.deltaTime * 2);
 				

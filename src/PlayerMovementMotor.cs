@@ -250,7 +250,7 @@ public class PlayerMovementMotor : MonoBehaviour
 			_transform.rotation = Quaternion.Slerp(_transform.rotation,lookRot,Time.deltaTime*2);
 			distance = Vector3.Distance(_transform.position,playerInitPos.position);
 			animation.CrossFade("run");
-			controller.Move((moveDirection+new Vector3(0,-1,0)) * Time.deltaTime*3);
+			controller.Move((_transform.forward+new Vector3(0,-1,0)) * Time.deltaTime*3);
 			yield return null;
 		}
 		animation.CrossFade("idle");
@@ -374,7 +374,7 @@ public class PlayerMovementMotor : MonoBehaviour
 				if (Input.GetKeyDown("i")) {
 					Instantiate(Resources.Load("PausaBili"),new Vector3(0,-1,0),Quaternion.identity);
 				}	
-				if (Input.GetKeyDown("d")) {
+				if (Input.GetKeyDown("l")) { // a debug key that no movement axis uses
 					GlobalVars.health=0;
 				}
 				if (Input.GetKeyDown("k")) {
@@ -496,7 +496,7 @@ public class PlayerMovementMotor : MonoBehaviour
 		} else if (Input.GetMouseButtonDown (0) && superButton.enabled && superButton.HitTest (Input.mousePosition)) {
 			StartCoroutine(PowerHit());			
 			superButton.enabled=false;
-		} else if (Input.GetKeyDown ("x")) {
+		} else if (Input.GetKeyDown ("x") && useButton.enabled) {
 			actionObject.SendMessage("Action");
 		} else if (Input.GetKeyDown ("h")) {
 			GetHitted(30);
@@ -685,9 +685,9 @@ public class PlayerMovementMotor : MonoBehaviour
 				GlobalVars.pickedQar=string.Empty;
 				col.transform.parent.SendMessage("Activate",col.gameObject);
 			} else {
-				if (GlobalVars.pickedQar!=null && GlobalVars.helpManager) {
+				if (GlobalVars.pickedQar!=string.Empty && GlobalVars.helpManager) {
 					GlobalVars.helpManager.SendMessage("ShowText",new Vector2(18,100));
-				} else if (GlobalVars.pickedQar==null && GlobalVars.helpManager) {
+				} else if (GlobalVars.pickedQar==string.Empty && GlobalVars.helpManager) {
 					GlobalVars.helpManager.SendMessage("ShowText",new Vector2(19,100));
 				}
 			}

@@ -9,23 +9,30 @@ public class PlayerTests : Scene
         Application.LoadLevel("Level11");
         Host.Frame();
         GlobalVars.planetName = "Jungull";
-        Transform player = Player(new Vector3(0, 1, 0), new Vector3(0, 1, 3)).transform;
+        Transform player = Player(new Vector3(0, 1, 0), new Vector3(2, 1, 3)).transform;
         BoxCollider door = Add<BoxCollider>("Door2Collider");
         door.isTrigger = true;
         door.transform.position = new Vector3(9, 1, 2);
         GlobalVars.inAction = true;
 
         Host.Run(3.5f);
-        Assert.InRange(player.position.z, 2f, 2.1f);
+        Assert.InRange(Vector3.Distance(player.position, new Vector3(2, 1, 3)), 0.85f, 1f);
         Host.Run(0.5f);
         GlobalVars.inAction = false;
         Assert.Equal(1f, player.position.y, 3);
+        Input.SetKey("x", true); // nothing to use near: nothing happens
+        Host.Frame();
+        Input.SetKey("x", false);
 
         Input.SetAxis("Horizontal", 1);
+        Input.SetKey("d", true); // the keyboard's key for that axis
         Host.Run(1);
         Input.SetAxis("Horizontal", 0);
+        Input.SetKey("d", false);
         Host.Run(0.5f);
         Assert.InRange(player.position.x, 3f, 7.5f);
+        Assert.Equal(100, GlobalVars.health);
+        Assert.DoesNotContain("Exception", Log);
 
         Input.SetButton("Jump", true);
         Host.Frame();
@@ -77,6 +84,8 @@ public class PlayerTests : Scene
     {
         MakeAction button = Add<MakeAction>("knopka");
         button.action = "Action5";
+        button.transform.parent = new GameObject("Buttons").transform;
+        button.transform.parent.position = new Vector3(0, -1, 0);
         button.transform.position = new Vector3(0, 0.125f, 0);
         button.gameObject.AddComponent<BoxCollider>().size = new Vector3(1, 0.25f, 1);
         Player(new Vector3(0, 1.25f, 0), new Vector3(0, 1.25f, 0));
