@@ -138,7 +138,7 @@ public void ActionManager(string a) {
         	audio.PlayOneShot(splashClip);
 	        iTween.PunchPosition(t.gameObject, iTween.Hash("y", yPos + 2.5f, "time", 1));
       }
-      if (actions[0].destroy) Destroy(actions[0].parentObject);
+      if (actions[i].destroy) Destroy(actions[i].parentObject);
       yield return new WaitForSeconds(1);
       _camera.SendMessage("UnWideScreen");
       GlobalVars.action = "Action1";

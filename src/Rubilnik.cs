@@ -32,7 +32,7 @@ public class Rubilnik : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (Input.GetKeyDown("r")) StartCoroutine(Action());
+		if (Input.GetKeyDown("r") && Vector3.Distance(PlayerMovementMotor._transform.position,_transform.position)<=distance) StartCoroutine(Action());
 			
 		if (Mathf.Abs(GlobalVars.isSound-1)!=0 && audio.volume==0)
 			audio.volume = 1;

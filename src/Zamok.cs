@@ -40,7 +40,7 @@ public class Zamok : MonoBehaviour {
 	
 	public void Update()
 	{
-		if (Input.GetKeyDown("y")) //При нажатии на y включает анимацию
+		if (Input.GetKeyDown("y") && Vector3.Distance(PlayerMovementMotor._transform.position, _transform.position) <= distance) //При нажатии на y включает анимацию
 			StartCoroutine(Action());
 		if(Mathf.Abs(GlobalVars.isSound - 1) != 0 && audio.volume == 0)//При условии переключаем звук для Аудио_Сорса, если он отключен, то включаем и звук доступен
 				audio.volume = 1;
@@ -76,8 +76,9 @@ public class Zamok : MonoBehaviour {
 	
 	public IEnumerator Action() //При использовании меча начало
 	{
-		if(!GlobalVars.banali1)//Если уже меч был взят, то отмена выполнения.
+		if(!GlobalVars.banali1 || isOpen)//Если уже меч был взят или замок уже открыт, то отмена выполнения.
 			yield break;
+		isOpen = true;
 				
 		if (flecha) //При использовани стрелка исчезает
 		{

@@ -57,6 +57,16 @@ public class ActionTests : Scene
         Assert.InRange(wall.transform.position.y, -0.05f, 0f);
         Assert.True(swordAt == null);
         Assert.Equal("Wide Action1;Unwide;Wide Action2;Unwide;", bars.got);
+
+        GameObject more = new GameObject("Qarer2");
+        more.transform.position = new Vector3(0, -1, 0);
+        Add<BoxCollider>("Qar3").transform.parent = more.transform;
+        down.actions = new[] { down.actions[0], down.actions[1], new ActionConfig { name = "Action1a", parentObject = more, destroy = true } };
+        GlobalVars.inAction = false;
+        down.SendMessage("ActionManager", "Action1a");
+        Host.Run(4);
+        Assert.False(more);
+        Assert.True(qarer);
     }
 
     [Fact]
@@ -247,8 +257,13 @@ public class ActionTests : Scene
         lever.mexanizm1 = gears[0];
         lever.mexanizm2 = gears[1];
         lever.mexanizm3 = gears[2];
+        PlayerMovementMotor._transform.position = new Vector3(20, 0, 0);
+        Input.SetKey("r", true); // far from the lever: it doesn't swing
+        Host.Run(1);
+        Assert.Equal(string.Empty, actions.got);
+        PlayerMovementMotor._transform.position = new Vector3(2, 0, 0);
 
-        Host.Run(3.1f);
+        Host.Run(2.1f);
         Assert.True(GameObject.Find("Flecha(Clone)"));
         Assert.Equal("Help 13;", help.got);
         lever.SendMessage("Action");
