@@ -219,6 +219,11 @@ public class DragonBossMovementMotor : MonoBehaviour
 				StartCoroutine(Jump());
 				break;
 			}
+			if (animAttack == null)
+			{
+				isAttack = false;
+				break;
+			}
 			yield return null;
 		}
 	}
@@ -280,6 +285,8 @@ public class DragonBossMovementMotor : MonoBehaviour
 		if (!isDied)
 		{
 			isDied = true;
+			Physics.IgnoreLayerCollision(9,10,false);
+			Physics.IgnoreLayerCollision(10,10,false);
 			animation.CrossFade("die");
 			verticalSpeed = -3;
 			audio.clip = Resources.Load("Sounds/bossdie") as AudioClip;

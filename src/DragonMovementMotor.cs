@@ -16,7 +16,7 @@ public class DragonMovementMotor : MonoBehaviour {
   private Vector3 movementTarget;
   public float hitDistance = 1.0f;
   public float maxDistance = 5.0f;
-  public float runDistance = 15.0f;
+  public float runDistance = 3.0f;
   public float speed;
   public float health = 100.0f;
   public int damage = 30;

@@ -74,6 +74,23 @@ public class BossTests : Scene
     }
 
     [Fact]
+    public void DragonChargesAMovingPlayerFromAfarWhenItsDelayRunsOutAndBitesOnContact()
+    {
+        Calls player = Level(new Vector3(0, 2.5f, 0));
+        player.gameObject.AddComponent<CharacterController>().radius = 0.55f;
+        DragonMovementMotor dragon = Enemy<DragonMovementMotor>("Dragon", new Vector3(0, 1, 4.5f), typeof(CharacterController));
+        dragon.transform.rotation = Quaternion.Euler(0, 180, 0);
+        dragon.speed = 3;
+        for (int i = 0; i < 500 && dragon.delay >= 0; i++) Host.Frame(); // it idles below the player meanwhile
+
+        player.transform.position = new Vector3(0, 1, 0);
+        PlayerMovementMotor.inMovement = true;
+        Host.Run(0.5f);
+        Assert.Equal("30;", player.got);
+        Assert.True(dragon.animation["attack"].enabled);
+    }
+
+    [Fact]
     public void DragonBossJumpsAndItsLandingHitsThePlayerShowsItsHealthBarAfterAHitAndDiesWithCoinsAndPickups()
     {
         Calls player = Level(new Vector3(0, 1, 3));
@@ -106,6 +123,27 @@ public class BossTests : Scene
         Host.Run(1.1f);
         Assert.False(boss);
         DiedWithCoinsAndPickups();
+    }
+
+    [Fact]
+    public void ADragonBossKilledInTheAirLetsMonstersStandOnEachOtherAgain()
+    {
+        Level(new Vector3(0, 1, 2));
+        DragonBossMovementMotor boss = Enemy<DragonBossMovementMotor>("DragonBoss", new Vector3(0, 1, 0), typeof(CharacterController));
+        boss.speed = 2;
+        for (int i = 0; i < 300 && boss.transform.position.y < 2; i++) Host.Frame();
+        boss.SendMessage("AddForze", 100);
+        Host.Run(1.1f);
+        Assert.False(boss);
+
+        BoxCollider rock = Add<BoxCollider>("Rock");
+        rock.gameObject.layer = 10;
+        rock.transform.position = new Vector3(10, 0.5f, 0);
+        CharacterController monster = Add<CharacterController>("Monster");
+        monster.gameObject.layer = 10;
+        monster.transform.position = new Vector3(10, 3, 0);
+        monster.Move(new Vector3(0, -3, 0));
+        Assert.Equal(2f, monster.transform.position.y, 3);
     }
 
     [Fact]
