@@ -4,7 +4,7 @@ using System.Collections;
 public class BanaliManager : MonoBehaviour {
 
     public IEnumerator Action(){
-        gameObject.tag = null;
+        gameObject.tag = "Untagged";
         Transform player = GameObject.FindWithTag("Player").transform;
         GlobalVars.pickedQar = gameObject.name;
         collider.enabled = false;

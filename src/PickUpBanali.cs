@@ -9,6 +9,7 @@ public class PickUpBanali : UnityEngine.MonoBehaviour
     public virtual void Update()
     {
         ((UnityEngine.Component) this).transform.Rotate(UnityEngine.Vector3.up*UnityEngine.Time.deltaTime*200f);
+        this.fallingTime -= UnityEngine.Time.deltaTime;
         if (!(this.fallingTime>=0))
         {
             if ((((UnityEngine.Component) this).rigidbody.useGravity))
@@ -22,7 +23,7 @@ public class PickUpBanali : UnityEngine.MonoBehaviour
 
     public virtual System.Collections.IEnumerator Action()
     {
-        ((UnityEngine.Component) this).gameObject.tag = null;
+        ((UnityEngine.Component) this).gameObject.tag = "Untagged";
         UnityEngine.Transform player = PlayerMovementMotor._transform;
         GlobalVars.banali1 = true;
         ((UnityEngine.Component) this).collider.enabled = false;

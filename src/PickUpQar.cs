@@ -11,7 +11,7 @@ public class PickUpQar : UnityEngine.MonoBehaviour
         {
             yield break;
         }
-        ((UnityEngine.Component) this).gameObject.tag = null;
+        ((UnityEngine.Component) this).gameObject.tag = "Untagged";
         UnityEngine.Transform player = ((UnityEngine.GameObject) UnityEngine.GameObject.FindWithTag("Player")).transform;
         ((UnityEngine.Component) this).gameObject.AddComponent(typeof(UnityEngine.AudioSource));
         GlobalVars.pickedQar = ((UnityEngine.Object) ((UnityEngine.Component) this).gameObject).name;

@@ -68,7 +68,7 @@ public class MechanismTests : Scene
     }
 
     [Fact]
-    public void AStoneFliesToThePlayerAndASecondOneIsRefused()
+    public void AStoneFliesToThePlayerAndASecondOneIsRefusedAndADroppedSwordBecomesAPickupAgain()
     {
         GlobalVars.pickedQar = string.Empty;
         GlobalVars.qarCount = 1;
@@ -93,6 +93,16 @@ public class MechanismTests : Scene
         Assert.Equal(0, GlobalVars.qarCount);
         Assert.Equal("Action", other.tag);
         Assert.Equal(Vector3.one, other.transform.localScale);
+
+        PickUpBanali sword = Add<PickUpBanali>("Banali");
+        sword.gameObject.AddComponent<Rigidbody>();
+        sword.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        sword.SendMessage("SetFalling");
+        Host.Run(1.9f);
+        Assert.False(sword.collider.isTrigger);
+        Host.Run(0.2f);
+        Assert.True(sword.collider.isTrigger);
+        Assert.False(sword.rigidbody.useGravity);
     }
 
     [Fact]
