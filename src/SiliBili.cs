@@ -103,11 +103,11 @@ public class SiliBili : MonoBehaviour {
 		click = Resources.Load("Sounds/click") as AudioClip;
 		knopka = Resources.Load("Sounds/knopka") as AudioClip;
 		
-		if (Mathf.Abs(GlobalVars.isSound-1) != 0) // off
+		if (Mathf.Abs(GlobalVars.isSound-1) != 0) // on
 		{
 			audio.volume = 1;
 		}
-		else if (Mathf.Abs(GlobalVars.isSound-1) == 0) // on
+		else if (Mathf.Abs(GlobalVars.isSound-1) == 0) // off
 		{
 			audio.volume = 0;
 		}
@@ -155,7 +155,7 @@ public class SiliBili : MonoBehaviour {
 			
 			if (sili.guiTexture.HitTest(Input.mousePosition) && selected != "Sili")
 			{
-				iTween.ScaleTo(sili, sili.transform.localScale*1.13f, 0.5f);
+				iTween.ScaleTo(sili, siliScale*1.13f, 0.5f);
 				iTween.ScaleTo(bili, biliScale, 0.5f);
 				
 				selected = "Sili";
@@ -177,7 +177,7 @@ public class SiliBili : MonoBehaviour {
 			
 			else if (bili.guiTexture.HitTest(Input.mousePosition) && selected != "Bili")
 			{
-				iTween.ScaleTo(bili, bili.transform.localScale*1.13f, 0.5f);
+				iTween.ScaleTo(bili, biliScale*1.13f, 0.5f);
 				iTween.ScaleTo(sili, siliScale, 0.5f);
 				
 				selected = "Bili";
