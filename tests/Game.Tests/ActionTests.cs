@@ -260,6 +260,7 @@ public class ActionTests : Scene
         PlayerMovementMotor._transform.position = new Vector3(20, 0, 0);
         Input.SetKey("r", true); // far from the lever: it doesn't swing
         Host.Run(1);
+        Input.SetKey("r", false);
         Assert.Equal(string.Empty, actions.got);
         PlayerMovementMotor._transform.position = new Vector3(2, 0, 0);
 
