@@ -16,31 +16,31 @@ public class Pausa : UnityEngine.MonoBehaviour
     }
     public virtual void Awake()
     {
-        ((UnityEngine.Component) UnityEngine.Camera.main).SendMessage("WideScreen", (object) string.Empty);
+        UnityEngine.Camera.main.SendMessage("WideScreen", string.Empty);
     }
 
     public virtual void Start()
     {
-        float a = ((UnityEngine.Component) this.resume).transform.localScale.y*GlobalVars.whFactor;
-        UnityEngine.Vector3 b = ((UnityEngine.Component) this.resume).transform.localScale;
-        b.y=a;
-        ((UnityEngine.Component) this.resume).transform.localScale=b;
-        float c = ((UnityEngine.Component) this.restart).transform.localScale.y*GlobalVars.whFactor;
-        UnityEngine.Vector3 d = ((UnityEngine.Component) this.restart).transform.localScale;
-        d.y=c;
-        ((UnityEngine.Component) this.restart).transform.localScale=d;
-        float e = ((UnityEngine.Component) this.home).transform.localScale.y*GlobalVars.whFactor;
-        UnityEngine.Vector3 f = ((UnityEngine.Component) this.home).transform.localScale;
-        f.y=e;
-        ((UnityEngine.Component) this.home).transform.localScale=f;
-        float g = ((UnityEngine.Component) this.music).transform.localScale.y*GlobalVars.whFactor;
-        UnityEngine.Vector3 h = ((UnityEngine.Component) this.music).transform.localScale;
-        h.y=g;
-        ((UnityEngine.Component) this.music).transform.localScale=h;
-        float i = ((UnityEngine.Component) this.sound).transform.localScale.y*GlobalVars.whFactor;
-        UnityEngine.Vector3 j = ((UnityEngine.Component) this.sound).transform.localScale;
-        j.y=i;
-        ((UnityEngine.Component) this.sound).transform.localScale=j;
+        float resumeScaleY = this.resume.transform.localScale.y*GlobalVars.whFactor;
+        UnityEngine.Vector3 resumeScale = this.resume.transform.localScale;
+        resumeScale.y=resumeScaleY;
+        this.resume.transform.localScale=resumeScale;
+        float restartScaleY = this.restart.transform.localScale.y*GlobalVars.whFactor;
+        UnityEngine.Vector3 restartScale = this.restart.transform.localScale;
+        restartScale.y=restartScaleY;
+        this.restart.transform.localScale=restartScale;
+        float homeScaleY = this.home.transform.localScale.y*GlobalVars.whFactor;
+        UnityEngine.Vector3 homeScale = this.home.transform.localScale;
+        homeScale.y=homeScaleY;
+        this.home.transform.localScale=homeScale;
+        float musicScaleY = this.music.transform.localScale.y*GlobalVars.whFactor;
+        UnityEngine.Vector3 musicScale = this.music.transform.localScale;
+        musicScale.y=musicScaleY;
+        this.music.transform.localScale=musicScale;
+        float soundScaleY = this.sound.transform.localScale.y*GlobalVars.whFactor;
+        UnityEngine.Vector3 soundScale = this.sound.transform.localScale;
+        soundScale.y=soundScaleY;
+        this.sound.transform.localScale=soundScale;
         if ((System.Math.Abs(GlobalVars.isMusic-1)!=0))
         {
             this.music.texture = this.musicOn;
@@ -57,10 +57,9 @@ public class Pausa : UnityEngine.MonoBehaviour
         {
             this.sound.texture = this.soundOff;
         }
-        int k = -1;
-        UnityEngine.Vector3 l = ((UnityEngine.Component) this).transform.position;
-        l.y=(float)k;
-        ((UnityEngine.Component) this).transform.position=l;
+        UnityEngine.Vector3 position = this.transform.position;
+        position.y=-1;
+        this.transform.position=position;
         this.StartCoroutine_Auto(this.ShowButtons());
     }
 
@@ -70,8 +69,8 @@ public class Pausa : UnityEngine.MonoBehaviour
         {
             if ((this.resume.HitTest(UnityEngine.Input.mousePosition)))
             {
-                ((UnityEngine.Component) UnityEngine.Camera.main).SendMessage("UnWideScreen");
-                UnityEngine.Object.Destroy((UnityEngine.Object) ((UnityEngine.Component) this).gameObject);
+                UnityEngine.Camera.main.SendMessage("UnWideScreen");
+                UnityEngine.Object.Destroy(this.gameObject);
             }
             else
             {
@@ -93,14 +92,14 @@ public class Pausa : UnityEngine.MonoBehaviour
                             {
                                 GlobalVars.isMusic = 1;
                                 this.music.texture = this.musicOff;
-                                UnityEngine.Camera.main.audio.volume = (float) System.Math.Abs(GlobalVars.isMusic-1);
+                                UnityEngine.Camera.main.audio.volume = System.Math.Abs(GlobalVars.isMusic-1);
                                 UnityEngine.PlayerPrefs.SetInt("isMusic", GlobalVars.isMusic);
                             }
                             else
                             {
                                 GlobalVars.isMusic = 0;
                                 this.music.texture = this.musicOn;
-                                UnityEngine.Camera.main.audio.volume = (float) System.Math.Abs(GlobalVars.isMusic-1);
+                                UnityEngine.Camera.main.audio.volume = System.Math.Abs(GlobalVars.isMusic-1);
                                 UnityEngine.PlayerPrefs.SetInt("isMusic", GlobalVars.isMusic);
                             }
                         }
@@ -129,34 +128,34 @@ public class Pausa : UnityEngine.MonoBehaviour
     }
     public virtual System.Collections.IEnumerator ShowButtons()
     {
-        UnityEngine.GameObject resume = ((UnityEngine.Component) this.resume).gameObject;
+        UnityEngine.GameObject resume = this.resume.gameObject;
         Boo.Lang.Hash resumeParams = new Boo.Lang.Hash();
-        resumeParams.Add("y", (object)0.5f);
-        resumeParams.Add("time", (object)1);
-        iTween.MoveTo(resume, (System.Collections.Hashtable)resumeParams);
+        resumeParams.Add("y", 0.5f);
+        resumeParams.Add("time", 1);
+        iTween.MoveTo(resume, resumeParams);
         yield return new UnityEngine.WaitForSeconds(0.2f);
-        UnityEngine.GameObject restart = ((UnityEngine.Component) this.restart).gameObject;
+        UnityEngine.GameObject restart = this.restart.gameObject;
         Boo.Lang.Hash restartParams = new Boo.Lang.Hash();
-        restartParams.Add("y", (object)0.5f);
-        restartParams.Add("time", (object)1);
-        iTween.MoveTo(restart, (System.Collections.Hashtable)restartParams);
+        restartParams.Add("y", 0.5f);
+        restartParams.Add("time", 1);
+        iTween.MoveTo(restart, restartParams);
         yield return new UnityEngine.WaitForSeconds(0.2f);
-        UnityEngine.GameObject home = ((UnityEngine.Component) this.home).gameObject;
+        UnityEngine.GameObject home = this.home.gameObject;
         Boo.Lang.Hash homeParams = new Boo.Lang.Hash();
-        homeParams.Add("y", (object)0.5f);
-        homeParams.Add("time", (object)1);
-        iTween.MoveTo(home, (System.Collections.Hashtable)homeParams);
+        homeParams.Add("y", 0.5f);
+        homeParams.Add("time", 1);
+        iTween.MoveTo(home, homeParams);
         yield return new UnityEngine.WaitForSeconds(0.2f);
-        UnityEngine.GameObject music = ((UnityEngine.Component) this.music).gameObject;
+        UnityEngine.GameObject music = this.music.gameObject;
         Boo.Lang.Hash musicParams = new Boo.Lang.Hash();
-        musicParams.Add("y", (object)0.5f);
-        musicParams.Add("time", (object)1);
-        iTween.MoveTo(music, (System.Collections.Hashtable)musicParams);
+        musicParams.Add("y", 0.5f);
+        musicParams.Add("time", 1);
+        iTween.MoveTo(music, musicParams);
         yield return new UnityEngine.WaitForSeconds(0.2f);
-        UnityEngine.GameObject sound = ((UnityEngine.Component) this.sound).gameObject;
+        UnityEngine.GameObject sound = this.sound.gameObject;
         Boo.Lang.Hash soundParams = new Boo.Lang.Hash();
-        soundParams.Add("y", (object)0.5f);
-        soundParams.Add("time", (object)1);
-        iTween.MoveTo(sound, (System.Collections.Hashtable)soundParams);
+        soundParams.Add("y", 0.5f);
+        soundParams.Add("time", 1);
+        iTween.MoveTo(sound, soundParams);
     }
 }

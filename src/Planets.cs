@@ -22,14 +22,14 @@ public class Planets : UnityEngine.MonoBehaviour
     }
     public virtual void Start()
     {
-        float a = ((UnityEngine.Component) this.next).transform.localScale.y*GlobalVars.whFactor;
-        UnityEngine.Vector3 b = ((UnityEngine.Component) this.next).transform.localScale;
-        b.y=a;
-        ((UnityEngine.Component) this.next).transform.localScale=b;
-        float c = ((UnityEngine.Component) this.back).transform.localScale.y*GlobalVars.whFactor;
-        UnityEngine.Vector3 d = ((UnityEngine.Component) this.back).transform.localScale;
-        d.y=c;
-        ((UnityEngine.Component) this.back).transform.localScale=d;
+        float nextScaleY = this.next.transform.localScale.y*GlobalVars.whFactor;
+        UnityEngine.Vector3 nextScale = this.next.transform.localScale;
+        nextScale.y=nextScaleY;
+        this.next.transform.localScale=nextScale;
+        float backScaleY = this.back.transform.localScale.y*GlobalVars.whFactor;
+        UnityEngine.Vector3 backScale = this.back.transform.localScale;
+        backScale.y=backScaleY;
+        this.back.transform.localScale=backScale;
         this.jungullScale = this.jungull.transform.localScale;
         this.magmullScale = this.magmull.transform.localScale;
         this.selected = UnityEngine.PlayerPrefs.GetString("silibili");
@@ -44,16 +44,16 @@ public class Planets : UnityEngine.MonoBehaviour
             else
             {
                 this.magmull.guiTexture.texture = UnityEngine.Resources.Load("Menu/can_magmull") as UnityEngine.Texture;
-                UnityEngine.Color e = this.magmull.guiTexture.color;
-                e.a=0.2f;
-                this.magmull.guiTexture.color=e;
+                UnityEngine.Color magmullColor = this.magmull.guiTexture.color;
+                magmullColor.a=0.2f;
+                this.magmull.guiTexture.color=magmullColor;
             }
             if ((this.planet == "Jungull"))
             {
                 this.next.texture = this.snext;
-                UnityEngine.Color f = this.next.color;
-                f.a=0.5f;
-                this.next.color=f;
+                UnityEngine.Color nextColor = this.next.color;
+                nextColor.a=0.5f;
+                this.next.color=nextColor;
                 this.jungull.transform.localScale=this.jungull.transform.localScale*1.13f;
             }
             else
@@ -61,22 +61,22 @@ public class Planets : UnityEngine.MonoBehaviour
                 if ((this.planet == "Magmull"))
                 {
                     this.next.texture = this.snext;
-                    UnityEngine.Color g = this.next.color;
-                    g.a=0.5f;
-                    this.next.color=g;
+                    UnityEngine.Color nextColor = this.next.color;
+                    nextColor.a=0.5f;
+                    this.next.color=nextColor;
                     this.magmull.transform.localScale=this.magmull.transform.localScale*1.13f;
                 }
                 else
                 {
-                    UnityEngine.Color h = this.next.color;
-                    h.a=0.2f;
-                    this.next.color=h;
+                    UnityEngine.Color nextColor = this.next.color;
+                    nextColor.a=0.2f;
+                    this.next.color=nextColor;
                 }
             }
             this.back.texture = this.sback;
-            UnityEngine.Color i = this.back.color;
-            i.a=0.5f;
-            this.back.color=i;
+            UnityEngine.Color backColor = this.back.color;
+            backColor.a=0.5f;
+            this.back.color=backColor;
         }
         else
         {
@@ -90,16 +90,16 @@ public class Planets : UnityEngine.MonoBehaviour
                 else
                 {
                     this.magmull.guiTexture.texture = UnityEngine.Resources.Load("Menu/can_magmull") as UnityEngine.Texture;
-                    UnityEngine.Color j = this.magmull.guiTexture.color;
-                    j.a=0.2f;
-                    this.magmull.guiTexture.color=j;
+                    UnityEngine.Color magmullColor = this.magmull.guiTexture.color;
+                    magmullColor.a=0.2f;
+                    this.magmull.guiTexture.color=magmullColor;
                 }
                 if ((this.planet == "Jungull"))
                 {
                     this.next.texture = this.bnext;
-                    UnityEngine.Color k = this.next.color;
-                    k.a=0.5f;
-                    this.next.color=k;
+                    UnityEngine.Color nextColor = this.next.color;
+                    nextColor.a=0.5f;
+                    this.next.color=nextColor;
                     this.jungull.transform.localScale=this.jungull.transform.localScale*1.13f;
                 }
                 else
@@ -107,35 +107,35 @@ public class Planets : UnityEngine.MonoBehaviour
                     if ((this.planet == "Magmull"))
                     {
                         this.next.texture = this.bnext;
-                        UnityEngine.Color l = this.next.color;
-                        l.a=0.5f;
-                        this.next.color=l;
+                        UnityEngine.Color nextColor = this.next.color;
+                        nextColor.a=0.5f;
+                        this.next.color=nextColor;
                         this.magmull.transform.localScale=this.magmull.transform.localScale*1.13f;
                     }
                     else
                     {
-                        UnityEngine.Color m = this.next.color;
-                        m.a=0.2f;
-                        this.next.color=m;
+                        UnityEngine.Color nextColor = this.next.color;
+                        nextColor.a=0.2f;
+                        this.next.color=nextColor;
                     }
                 }
                 this.back.texture = this.bback;
-                UnityEngine.Color n = this.back.color;
-                n.a=0.5f;
-                this.back.color=n;
+                UnityEngine.Color backColor = this.back.color;
+                backColor.a=0.5f;
+                this.back.color=backColor;
             }
         }
         this.click = UnityEngine.Resources.Load("Sounds/click") as UnityEngine.AudioClip;
         this.knopka = UnityEngine.Resources.Load("Sounds/knopka") as UnityEngine.AudioClip;
         if ((System.Math.Abs(GlobalVars.isSound-1)!=0))
         {
-            ((UnityEngine.Component) this).audio.volume = 1f;
+            this.audio.volume = 1f;
         }
         else
         {
             if ((System.Math.Abs(GlobalVars.isSound-1)==0))
             {
-                ((UnityEngine.Component) this).audio.volume = 0f;
+                this.audio.volume = 0f;
             }
         }
     }
@@ -165,10 +165,10 @@ public class Planets : UnityEngine.MonoBehaviour
                 {
                     this.next.texture = this.bnext;
                 }
-                UnityEngine.Color a = this.next.color;
-                a.a=0.5f;
-                this.next.color=a;
-                ((UnityEngine.Component) this).audio.PlayOneShot(this.knopka);
+                UnityEngine.Color nextColor = this.next.color;
+                nextColor.a=0.5f;
+                this.next.color=nextColor;
+                this.audio.PlayOneShot(this.knopka);
                 return;
             }
             if ((this.magmull.guiTexture.HitTest(UnityEngine.Input.mousePosition)&&(this.planet != "Magmull"&&!(this.magmull.guiTexture.color.a<0.5f))))
@@ -184,30 +184,30 @@ public class Planets : UnityEngine.MonoBehaviour
                 {
                     this.next.texture = this.bnext;
                 }
-                UnityEngine.Color b = this.next.color;
-                b.a=0.5f;
-                this.next.color=b;
-                ((UnityEngine.Component) this).audio.PlayOneShot(this.knopka);
+                UnityEngine.Color nextColor = this.next.color;
+                nextColor.a=0.5f;
+                this.next.color=nextColor;
+                this.audio.PlayOneShot(this.knopka);
                 return;
             }
             if ((this.selected != string.Empty&&(this.next.HitTest(UnityEngine.Input.mousePosition)&&(!(this.next.color.a<0.5f)))))
             {
                 UnityEngine.PlayerPrefs.SetString("planet", this.planet);
                 GlobalVars.planetName = this.planet;
-                ((UnityEngine.Component) this).audio.PlayOneShot(this.click);
+                this.audio.PlayOneShot(this.click);
                 UnityEngine.Application.LoadLevel(this.planet);
                 return;
             }
             if ((this.back.HitTest(UnityEngine.Input.mousePosition)))
             {
-                ((UnityEngine.Component) this).audio.PlayOneShot(this.click);
+                this.audio.PlayOneShot(this.click);
                 UnityEngine.Application.LoadLevel("SiliBili");
                 return;
             }
             if ((this.jungull.guiTexture.HitTest(UnityEngine.Input.mousePosition)&&this.planet == "Jungull"))
             {
                 GlobalVars.planetName = this.planet;
-                ((UnityEngine.Component) this).audio.PlayOneShot(this.click);
+                this.audio.PlayOneShot(this.click);
                 UnityEngine.Application.LoadLevel(this.planet);
             }
             else
@@ -215,7 +215,7 @@ public class Planets : UnityEngine.MonoBehaviour
                 if ((this.magmull.guiTexture.HitTest(UnityEngine.Input.mousePosition)&&(this.planet == "Magmull"&&!(this.magmull.guiTexture.color.a<0.5f))))
                 {
                     GlobalVars.planetName = this.planet;
-                    ((UnityEngine.Component) this).audio.PlayOneShot(this.click);
+                    this.audio.PlayOneShot(this.click);
                     UnityEngine.Application.LoadLevel(this.planet);
                 }
             }

@@ -18,34 +18,31 @@ public class PlayerBarrasManager : UnityEngine.MonoBehaviour
     }
     public virtual void Awake()
     {
-        ((UnityEngine.Component) this).useGUILayout = false;
-        float a = UnityEngine.Screen.width;
-        float b = UnityEngine.Screen.height;
-        float c = 0.152f;
-        int d = ((int) (a/b*10));
-        if ((d==16))
+        this.useGUILayout = false;
+        float screenWidth = UnityEngine.Screen.width;
+        float screenHeight = UnityEngine.Screen.height;
+        float widthFactor = 0.152f;
+        int aspect = ((int) (screenWidth/screenHeight*10));
+        if ((aspect==16))
         {
-            c = 0.134f;
+            widthFactor = 0.134f;
         }
         else
         {
-            if ((d==17))
+            if ((aspect==17))
             {
-                c = 0.134f;
+                widthFactor = 0.134f;
             }
         }
-        float e = a*c;
-        UnityEngine.Rect f = this.healthBar.pixelInset;
-        f.width=e;
-        this.healthBar.pixelInset=f;
-        float g = a*c;
-        UnityEngine.Rect h = this.shieldBar.pixelInset;
-        h.width=g;
-        this.shieldBar.pixelInset=h;
-        float i = a*c;
-        UnityEngine.Rect j = this.hammerBar.pixelInset;
-        j.width=i;
-        this.hammerBar.pixelInset=j;
+        UnityEngine.Rect healthInset = this.healthBar.pixelInset;
+        healthInset.width=screenWidth*widthFactor;
+        this.healthBar.pixelInset=healthInset;
+        UnityEngine.Rect shieldInset = this.shieldBar.pixelInset;
+        shieldInset.width=screenWidth*widthFactor;
+        this.shieldBar.pixelInset=shieldInset;
+        UnityEngine.Rect hammerInset = this.hammerBar.pixelInset;
+        hammerInset.width=screenWidth*widthFactor;
+        this.hammerBar.pixelInset=hammerInset;
         this.hammerInitWidth = this.hammerBar.pixelInset.width;
         this.healthInitWidth = this.healthBar.pixelInset.width;
         this.shieldInitWidth = this.shieldBar.pixelInset.width;
@@ -60,17 +57,16 @@ public class PlayerBarrasManager : UnityEngine.MonoBehaviour
             float health = this.healthFactor*GlobalVars.health;
             while (health>this.healthBar.pixelInset.width)
             {
-                float a = this.healthBar.pixelInset.width + UnityEngine.Time.deltaTime*50f;
-                UnityEngine.Rect b = this.healthBar.pixelInset;
-                b.width=a;
-                this.healthBar.pixelInset=b;
-                yield return (UnityEngine.Object) null;
+                float width = this.healthBar.pixelInset.width + UnityEngine.Time.deltaTime*50f;
+                UnityEngine.Rect inset = this.healthBar.pixelInset;
+                inset.width=width;
+                this.healthBar.pixelInset=inset;
+                yield return null;
             }
-            float c = health;
-            UnityEngine.Rect d = this.healthBar.pixelInset;
-            d.width=c;
-            this.healthBar.pixelInset=d;
-            yield return (UnityEngine.Object) null;
+            UnityEngine.Rect endInset = this.healthBar.pixelInset;
+            endInset.width=health;
+            this.healthBar.pixelInset=endInset;
+            yield return null;
         }
     }
 
@@ -81,17 +77,16 @@ public class PlayerBarrasManager : UnityEngine.MonoBehaviour
             float shield = this.shieldFactor*GlobalVars.shield;
             while (shield>this.shieldBar.pixelInset.width)
             {
-                float a = this.shieldBar.pixelInset.width + UnityEngine.Time.deltaTime*50f;
-                UnityEngine.Rect b = this.shieldBar.pixelInset;
-                b.width=a;
-                this.shieldBar.pixelInset=b;
-                yield return (UnityEngine.Object) null;
+                float width = this.shieldBar.pixelInset.width + UnityEngine.Time.deltaTime*50f;
+                UnityEngine.Rect inset = this.shieldBar.pixelInset;
+                inset.width=width;
+                this.shieldBar.pixelInset=inset;
+                yield return null;
             }
-            float c = shield;
-            UnityEngine.Rect d = this.shieldBar.pixelInset;
-            d.width=c;
-            this.shieldBar.pixelInset=d;
-            yield return (UnityEngine.Object) null;
+            UnityEngine.Rect endInset = this.shieldBar.pixelInset;
+            endInset.width=shield;
+            this.shieldBar.pixelInset=endInset;
+            yield return null;
         }
     }
 
@@ -102,17 +97,16 @@ public class PlayerBarrasManager : UnityEngine.MonoBehaviour
             float hammer = this.damageFactor*GlobalVars.hammerEnergy - this.hammerInitWidth;
             while (hammer>this.hammerBar.pixelInset.width)
             {
-                float a = this.hammerBar.pixelInset.width + UnityEngine.Time.deltaTime*50f;
-                UnityEngine.Rect b = this.hammerBar.pixelInset;
-                b.width=a;
-                this.hammerBar.pixelInset=b;
-                yield return (UnityEngine.Object) null;
+                float width = this.hammerBar.pixelInset.width + UnityEngine.Time.deltaTime*50f;
+                UnityEngine.Rect inset = this.hammerBar.pixelInset;
+                inset.width=width;
+                this.hammerBar.pixelInset=inset;
+                yield return null;
             }
-            float c = hammer;
-            UnityEngine.Rect d = this.hammerBar.pixelInset;
-            d.width=c;
-            this.hammerBar.pixelInset=d;
-            yield return (UnityEngine.Object) null;
+            UnityEngine.Rect endInset = this.hammerBar.pixelInset;
+            endInset.width=hammer;
+            this.hammerBar.pixelInset=endInset;
+            yield return null;
         }
     }
 

@@ -13,25 +13,25 @@ public class RateIt : MonoBehaviour {
 	private string txt = "Looks you are enjoying the game.\nPlease take a minute and rate it on the App Store.\nThanks!";
 	
 	private string txt2 = "Congratulations! You have saved both planets.\n Now you can try with different character.\n If you have not rated this game yet,\n please take a minute and do so.";
-	private float f = 1;
+	private float scaleFactor = 1;
 	
 	public void Awake() {
 		_camera = Camera.main.gameObject;
 		
 		float w = Screen.width;
 		float h = Screen.height;
-		int i = (int)((w / h) * 10);
+		int resIndex = (int)((w / h) * 10);
 		
-		if(i == 16) f = 1.1f;
-		if(i == 17) f = 1.2f;
+		if(resIndex == 16) scaleFactor = 1.1f;
+		if(resIndex == 17) scaleFactor = 1.2f;
 		
 		
 	}
 	
 	public void Start () {
 		
-		ok.transform.localScale = ok.transform.localScale*f;
-		cancel.transform.localScale = cancel.transform.localScale*f;
+		ok.transform.localScale = ok.transform.localScale*scaleFactor;
+		cancel.transform.localScale = cancel.transform.localScale*scaleFactor;
 		
 		click = Resources.Load("Sounds/click") as AudioClip;
 		

@@ -130,9 +130,8 @@ public class RotateEarth : MonoBehaviour {
 
 		gflag = flag.texture;
 
-		var a = 0.2f;
 		var t = flag.color;
-		t.a = a;
+		t.a = 0.2f;
 		flag.color = t;
 	}
 
@@ -164,9 +163,8 @@ public class RotateEarth : MonoBehaviour {
 				LatLon(currentLastLevel.transform.position);
 				StartCoroutine(ShowPlay());
 					
-				var a = 0.2f;
 				var t = flag.color;
-				t.a = a;
+				t.a = 0.2f;
 				flag.color = t;
 				flag.texture = gflag;
 			}
@@ -218,9 +216,8 @@ public class RotateEarth : MonoBehaviour {
 					StartCoroutine(ShowPlay());
 						
 					if (currentLevel.name != currentLastLevel.name) {
-						var a = 0.5f;
 						var t = flag.color;
-						t.a = a;
+						t.a = 0.5f;
 						flag.color = t;
 						if(GlobalVars.playerName=="Sili")
 							flag.texture = sflag;
@@ -261,9 +258,8 @@ public class RotateEarth : MonoBehaviour {
 				isMoving = true;
 				HidePlay();
 				
-				var a = 0.5f;
 				var t = flag.color;
-				t.a = a;
+				t.a = 0.5f;
 				flag.color = t;
 				if(GlobalVars.playerName=="Sili")
 					flag.texture = sflag;
@@ -386,9 +382,8 @@ public class RotateEarth : MonoBehaviour {
 
 	void ActiveFlag() {
 
-		var a = 0.5f;
 		var t = flag.color;
-		t.a = a;
+		t.a = 0.5f;
 		flag.color = t;
 		if (GlobalVars.playerName == "Sili")
 			flag.texture = sflag;

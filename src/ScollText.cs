@@ -32,7 +32,7 @@ public class ScollText : MonoBehaviour
 		this.messages.Add(message);
 		this.UpdateDisplay();
 		this.Invoke("DeleteOldestMessage", 5f);
-		this.guiText.pixelOffset = new Vector2((float) this.VectorX, (float) this.VectorY);
+		this.guiText.pixelOffset = new Vector2(this.VectorX, this.VectorY);
 	}
 
 	public virtual void DeleteOldestMessage()
@@ -46,40 +46,33 @@ public class ScollText : MonoBehaviour
 
 	public virtual void UpdateDisplay()
 	{
-		string text = string.Empty;
+		string lines = string.Empty;
 		for (int i = 0; i < this.messages.length; i++)
 		{
-			text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(this.messages[i], "\n"));
+			lines = RuntimeServices.op_Addition(lines, RuntimeServices.op_Addition(this.messages[i], "\n"));
 		}
-		this.guiText.text = text;
-		int num = 0;
+		this.guiText.text = lines;
 		Color color = this.guiText.material.color;
-		float num2;
-		color.a = num2 = (float) num;
-		Color color2;
-		this.guiText.material.color = color2 = color;
+		color.a = 0;
+		this.guiText.material.color = color;
 	}
 
 	public virtual void Update()
 	{
-		this.guiText.pixelOffset = this.guiText.pixelOffset + new Vector2((float) 0, 0.1f);
-		if (this.guiText.pixelOffset.y > (float) (this.VectorY + 40))
+		this.guiText.pixelOffset = this.guiText.pixelOffset + new Vector2(0, 0.1f);
+		if (this.guiText.pixelOffset.y > this.VectorY + 40)
 		{
-			float num = this.guiText.material.color.a - 0.05f;
+			float alpha = this.guiText.material.color.a - 0.05f;
 			Color color = this.guiText.material.color;
-			float num2;
-			color.a = num2 = num;
-			Color color2;
-			this.guiText.material.color = color2 = color;
+			color.a = alpha;
+			this.guiText.material.color = color;
 		}
-		if (this.guiText.pixelOffset.y > (float) this.VectorY && this.guiText.pixelOffset.y < (float) (this.VectorY + 20))
+		if (this.guiText.pixelOffset.y > this.VectorY && this.guiText.pixelOffset.y < this.VectorY + 20)
 		{
-			float num3 = this.guiText.material.color.a + 0.1f;
-			Color color3 = this.guiText.material.color;
-			float num4;
-			color3.a = num4 = num3;
-			Color color4;
-			this.guiText.material.color = color4 = color3;
+			float alpha = this.guiText.material.color.a + 0.1f;
+			Color color = this.guiText.material.color;
+			color.a = alpha;
+			this.guiText.material.color = color;
 		}
 	}
 

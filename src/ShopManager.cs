@@ -157,46 +157,34 @@ public class ShopManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		float num = this.buy.transform.localScale.y * GlobalVars.whFactor;
-		Vector3 vector = this.buy.transform.localScale;
-		float num2;
-		vector.y = num2 = num;
-		Vector3 vector2;
-		this.buy.transform.localScale = vector2 = vector;
-		float num3 = this.escudoIcon.transform.localScale.y * GlobalVars.whFactor;
-		Vector3 vector3 = this.escudoIcon.transform.localScale;
-		float num4;
-		vector3.y = num4 = num3;
-		Vector3 vector4;
-		this.escudoIcon.transform.localScale = vector4 = vector3;
-		float num5 = this.hammerIcon.transform.localScale.y * GlobalVars.whFactor;
-		Vector3 vector5 = this.hammerIcon.transform.localScale;
-		float num6;
-		vector5.y = num6 = num5;
-		Vector3 vector6;
-		this.hammerIcon.transform.localScale = vector6 = vector5;
-		float num7 = this.twitter.transform.localScale.y * GlobalVars.whFactor;
-		Vector3 vector7 = this.twitter.transform.localScale;
-		float num8;
-		vector7.y = num8 = num7;
-		Vector3 vector8;
-		this.twitter.transform.localScale = vector8 = vector7;
-		float num9 = this.facebook.transform.localScale.y * GlobalVars.whFactor;
-		Vector3 vector9 = this.facebook.transform.localScale;
-		float num10;
-		vector9.y = num10 = num9;
-		Vector3 vector10;
-		this.facebook.transform.localScale = vector10 = vector9;
-		float num11 = this.back.transform.localScale.y * GlobalVars.whFactor;
-		Vector3 vector11 = this.back.transform.localScale;
-		float num12;
-		vector11.y = num12 = num11;
-		Vector3 vector12;
-		this.back.transform.localScale = vector12 = vector11;
+		float buyScaleY = this.buy.transform.localScale.y * GlobalVars.whFactor;
+		Vector3 buyScale = this.buy.transform.localScale;
+		buyScale.y = buyScaleY;
+		this.buy.transform.localScale = buyScale;
+		float escudoScaleY = this.escudoIcon.transform.localScale.y * GlobalVars.whFactor;
+		Vector3 escudoScale = this.escudoIcon.transform.localScale;
+		escudoScale.y = escudoScaleY;
+		this.escudoIcon.transform.localScale = escudoScale;
+		float hammerIconScaleY = this.hammerIcon.transform.localScale.y * GlobalVars.whFactor;
+		Vector3 hammerIconScale = this.hammerIcon.transform.localScale;
+		hammerIconScale.y = hammerIconScaleY;
+		this.hammerIcon.transform.localScale = hammerIconScale;
+		float twitterScaleY = this.twitter.transform.localScale.y * GlobalVars.whFactor;
+		Vector3 twitterScale = this.twitter.transform.localScale;
+		twitterScale.y = twitterScaleY;
+		this.twitter.transform.localScale = twitterScale;
+		float facebookScaleY = this.facebook.transform.localScale.y * GlobalVars.whFactor;
+		Vector3 facebookScale = this.facebook.transform.localScale;
+		facebookScale.y = facebookScaleY;
+		this.facebook.transform.localScale = facebookScale;
+		float backScaleY = this.back.transform.localScale.y * GlobalVars.whFactor;
+		Vector3 backScale = this.back.transform.localScale;
+		backScale.y = backScaleY;
+		this.back.transform.localScale = backScale;
 		this.click = (Resources.Load("Sounds/click") as AudioClip);
 		this.knopka = (Resources.Load("Sounds/knopka") as AudioClip);
 		this.likeText.text = "Get extra 1000 coins by liking us\non Facebook or following us on Twitter.";
-		if ((float) (Mathf.Abs(GlobalVars.isSound - 1)) != 0f)
+		if (Mathf.Abs(GlobalVars.isSound - 1) != 0f)
 		{
 			this.audio.volume = 1f;
 		}
@@ -207,12 +195,9 @@ public class ShopManager : MonoBehaviour
 				this.audio.volume = 0f;
 			}
 		}
-		float num13 = 0.2f;
 		Color color = this.buy.color;
-		float num14;
-		color.a = num14 = num13;
-		Color color2;
-		this.buy.color = color2 = color;
+		color.a = 0.2f;
+		this.buy.color = color;
 		this.buyIcon = this.buy.texture;
 		this.hammers = this.hammer.GetComponentsInChildren<Transform>();
 		this.shields = this.shield.GetComponentsInChildren<Transform>();
@@ -262,12 +247,9 @@ public class ShopManager : MonoBehaviour
 				{
 					if (this.statusHammer[i - 1] == 1)
 					{
-						float num = 0.5f;
 						Color color = this.buy.color;
-						float num2;
-						color.a = num2 = num;
-						Color color2;
-						this.buy.color = color2 = color;
+						color.a = 0.5f;
+						this.buy.color = color;
 						if (GlobalVars.playerName == "Sili")
 						{
 							this.buy.texture = this.buyIconSili;
@@ -289,22 +271,16 @@ public class ShopManager : MonoBehaviour
 							{
 								this.buy.texture = this.equipIconBili;
 							}
-							float num3 = 0.5f;
-							Color color3 = this.buy.color;
-							float num4;
-							color3.a = num4 = num3;
-							Color color4;
-							this.buy.color = color4 = color3;
+							Color color = this.buy.color;
+							color.a = 0.5f;
+							this.buy.color = color;
 						}
 						else
 						{
 							this.buy.texture = this.buyIcon;
-							float num5 = 0.2f;
-							Color color5 = this.buy.color;
-							float num6;
-							color5.a = num6 = num5;
-							Color color6;
-							this.buy.color = color6 = color5;
+							Color color = this.buy.color;
+							color.a = 0.2f;
+							this.buy.color = color;
 						}
 					}
 					if (this.statusHammer[i - 1] > 0)
@@ -323,12 +299,9 @@ public class ShopManager : MonoBehaviour
 				{
 					if (this.statusShield[j - 1] == 1)
 					{
-						float num7 = 0.5f;
-						Color color7 = this.buy.color;
-						float num8;
-						color7.a = num8 = num7;
-						Color color8;
-						this.buy.color = color8 = color7;
+						Color color = this.buy.color;
+						color.a = 0.5f;
+						this.buy.color = color;
 						if (GlobalVars.playerName == "Sili")
 						{
 							this.buy.texture = this.buyIconSili;
@@ -350,22 +323,16 @@ public class ShopManager : MonoBehaviour
 							{
 								this.buy.texture = this.equipIconBili;
 							}
-							float num9 = 0.5f;
-							Color color9 = this.buy.color;
-							float num10;
-							color9.a = num10 = num9;
-							Color color10;
-							this.buy.color = color10 = color9;
+							Color color = this.buy.color;
+							color.a = 0.5f;
+							this.buy.color = color;
 						}
 						else
 						{
 							this.buy.texture = this.buyIcon;
-							float num11 = 0.2f;
-							Color color11 = this.buy.color;
-							float num12;
-							color11.a = num12 = num11;
-							Color color12;
-							this.buy.color = color12 = color11;
+							Color color = this.buy.color;
+							color.a = 0.2f;
+							this.buy.color = color;
 						}
 					}
 					if (this.statusShield[j - 1] > 0)
@@ -447,21 +414,19 @@ public class ShopManager : MonoBehaviour
 		}
 		if (Input.GetMouseButton(0))
 		{
-			float num13 = Input.mousePosition.x - this.startPos.x;
-			if (Mathf.Abs(num13) > 10f)
+			float dragX = Input.mousePosition.x - this.startPos.x;
+			if (Mathf.Abs(dragX) > 10f)
 			{
 				Vector3 vector = this.weapon.transform.position;
-				float num14;
-				vector.x = num14 = this.weapon.transform.position.x + Time.deltaTime * num13 * 0.05f;
-				Vector3 vector2;
-				this.weapon.transform.position = vector2 = vector;
+				vector.x = this.weapon.transform.position.x + Time.deltaTime * dragX * 0.05f;
+				this.weapon.transform.position = vector;
 				this.startPos = Input.mousePosition;
 			}
 		}
 		if (Input.GetMouseButtonUp(0) && !this.isWeaponIcon)
 		{
-			float num15 = this.hammer.transform.position.x / this.marginX;
-			if (num15 > 0f)
+			float slot = this.hammer.transform.position.x / this.marginX;
+			if (slot > 0f)
 			{
 				iTween.MoveTo(this.weapon, new Hashtable
 				{
@@ -471,7 +436,7 @@ public class ShopManager : MonoBehaviour
 			}
 			else
 			{
-				if (num15 <= -10f)
+				if (slot <= -10f)
 				{
 					iTween.MoveTo(this.weapon, new Hashtable
 					{
@@ -483,7 +448,7 @@ public class ShopManager : MonoBehaviour
 				{
 					iTween.MoveTo(this.weapon, new Hashtable
 					{
-						{ "x", Mathf.Round(num15) * this.marginX },
+						{ "x", Mathf.Round(slot) * this.marginX },
 						{ "time", 0.5f }
 					});
 				}
@@ -525,12 +490,9 @@ public class ShopManager : MonoBehaviour
 					{
 						this.statusHammer[i - 1] = 1;
 						this.hammers[i].guiTexture.texture = this.hammersIcon[i - 1].unlocked;
-						float num = 0.5f;
 						Color color = this.hammers[i].guiTexture.color;
-						float num2;
-						color.a = num2 = num;
-						Color color2;
-						this.hammers[i].guiTexture.color = color2 = color;
+						color.a = 0.5f;
+						this.hammers[i].guiTexture.color = color;
 						i++;
 						while (i < this.hammers.Length)
 						{
@@ -589,12 +551,9 @@ public class ShopManager : MonoBehaviour
 					{
 						this.statusShield[i - 1] = 1;
 						this.shields[i].guiTexture.texture = this.shieldsIcon[i - 1].unlocked;
-						float num = 0.5f;
 						Color color = this.shields[i].guiTexture.color;
-						float num2;
-						color.a = num2 = num;
-						Color color2;
-						this.shields[i].guiTexture.color = color2 = color;
+						color.a = 0.5f;
+						this.shields[i].guiTexture.color = color;
 						i++;
 						while (i < this.shields.Length)
 						{
@@ -674,12 +633,9 @@ public class ShopManager : MonoBehaviour
 			PlayerPrefs.SetInt("BiliShieldEquip", this.shieldEquip);
 		}
 		this.buy.texture = this.buyIcon;
-		float num = 0.25f;
 		Color color = this.buy.color;
-		float num2;
-		color.a = num2 = num;
-		Color color2;
-		this.buy.color = color2 = color;
+		color.a = 0.25f;
+		this.buy.color = color;
 		GlobalVars.hammerName = this.hammerEquip;
 		GlobalVars.shieldName = this.shieldEquip;
 		this.RestructureHammer();
@@ -688,11 +644,11 @@ public class ShopManager : MonoBehaviour
 
 	public virtual void ShowGold()
 	{
-		string o_ = RuntimeServices.op_Addition(this.money, string.Empty);
-		int num = 6;
+		string moneyText = RuntimeServices.op_Addition(this.money, string.Empty);
+		int digits = 6;
 		this.goldText.text = "<color='#F0A500'>";
 		this.goldText.text = RuntimeServices.op_Addition(this.goldText.text, "x ");
-		for (int i = 0; i < num - o_.Length; i++)
+		for (int i = 0; i < digits - moneyText.Length; i++)
 		{
 			this.goldText.text = RuntimeServices.op_Addition(this.goldText.text, "0");
 		}

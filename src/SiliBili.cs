@@ -54,17 +54,15 @@ public class SiliBili : MonoBehaviour {
 		{
 			next.texture = snext;
 			Color tmp;
-			float a = 0.5f;
 			tmp = next.color;
-			tmp.a = a;
+			tmp.a = 0.5f;
 			next.color = tmp;
 			
 			sili.transform.localScale = sili.transform.localScale*1.13f;
 			
 			story.texture = sstory;
-			a = 0.5f;
 			tmp = story.color;
-			tmp.a = a;
+			tmp.a = 0.5f;
 			story.color = tmp;
 			
 			GlobalVars.hammerName = PlayerPrefs.GetInt("SiliHammerEquip");
@@ -74,17 +72,15 @@ public class SiliBili : MonoBehaviour {
 		{
 			next.texture = bnext;
 			Color tmp;
-			float a = 0.5f;
 			tmp = next.color;
-			tmp.a = a;
+			tmp.a = 0.5f;
 			next.color = tmp;
 			
 			bili.transform.localScale = bili.transform.localScale*1.13f;
 			
 			story.texture = bstory;
-			a = 0.5f;
 			tmp = story.color;
-			tmp.a = a;
+			tmp.a = 0.5f;
 			story.color = tmp;
 			
 			GlobalVars.hammerName = PlayerPrefs.GetInt("BiliHammerEquip");
@@ -93,9 +89,8 @@ public class SiliBili : MonoBehaviour {
 		else
 		{
 			Color tmp;
-			float a = 0.2f;
 			tmp = next.color;
-			tmp.a = a;
+			tmp.a = 0.2f;
 			next.color = tmp;
 		}
 		GlobalVars.playerName = selected;
@@ -161,15 +156,13 @@ public class SiliBili : MonoBehaviour {
 				selected = "Sili";
 				next.texture = snext;
 				Color tmp;
-				float a = 0.5f;
 				tmp = next.color;
-				tmp.a = a;
+				tmp.a = 0.5f;
 				next.color = tmp;
 				
 				story.texture = sstory;
-				a = 0.5f;
 				tmp = story.color;
-				tmp.a = a;
+				tmp.a = 0.5f;
 				story.color = tmp;
 				
 				audio.PlayOneShot(knopka);
@@ -183,15 +176,13 @@ public class SiliBili : MonoBehaviour {
 				selected = "Bili";
 				next.texture = bnext;
 				Color tmp;
-				float a = 0.5f;
 				tmp = next.color;
-				tmp.a = a;
+				tmp.a = 0.5f;
 				next.color = tmp;
 				
 				story.texture = bstory;
-				a = 0.5f;
 				tmp = story.color;
-				tmp.a = a;
+				tmp.a = 0.5f;
 				story.color = tmp;
 				
 				audio.PlayOneShot(knopka);
@@ -253,9 +244,9 @@ public class SiliBili : MonoBehaviour {
 		}
 	}
 	
-	public virtual void ShowHide(bool flag)
+	public virtual void ShowHide(bool show)
 	{
-		if (flag)
+		if (show)
 		{
 			sili.active = true;
 			bili.active = true;
@@ -271,9 +262,9 @@ public class SiliBili : MonoBehaviour {
 		}
 	}
 	
-	public virtual void ShowHideAll(bool flag)
+	public virtual void ShowHideAll(bool show)
 	{
-		if (flag)
+		if (show)
 		{
 			sili.active = true;
 			bili.active = true;

@@ -18,17 +18,15 @@ public class StoryText : MonoBehaviour {
 		if (GlobalVars.playerName == "Sili")
 		{
 			close.texture = sclose;
-			float a = 0.5f;
 			Color tmp = close.color;
-			tmp.a = a;
+			tmp.a = 0.5f;
 			close.color = tmp;
 		}
 		else if (GlobalVars.playerName == "Bili")
 		{
 			close.texture = bclose;
-			float a = 0.5f;
 			Color tmp = close.color;
-			tmp.a = a;
+			tmp.a = 0.5f;
 			close.color = tmp;
 		}
 	
