@@ -28,9 +28,8 @@ public class HitMonster : MonoBehaviour
 	public void Restart(){
 		damage=initDamage;
 		GlobalVars.hammerEnergy=initDamage;
-		float a=1.0f;
 		Color c=_material.color;
-		c.a=a;
+		c.a=1.0f;
 		_material.color=c;
 	}
 	void Start()
@@ -38,9 +37,8 @@ public class HitMonster : MonoBehaviour
 		hit1=Resources.Load("Sounds/hit3") as AudioClip;
 		hit2=Resources.Load("Sounds/hit4") as AudioClip;
 		hit3=Resources.Load("Sounds/hit5") as AudioClip;
-		float a=0;
 		Color c=_material.color;
-		c.a=a;
+		c.a=0;
 		_material.color=c;
 	}
 
@@ -128,10 +126,10 @@ public class HitMonster : MonoBehaviour
 			yield return null;
 		}
 
-		float p=Mathf.Min(_material.color.a,1);
-		Color c2=_material.color;
-		c2.a=p;
-		_material.color=c2;
+		float alpha=Mathf.Min(_material.color.a,1);
+		Color color=_material.color;
+		color.a=alpha;
+		_material.color=color;
 	}
 
 	public void RestEnergy(int amount)

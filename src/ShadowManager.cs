@@ -28,21 +28,16 @@ public class ShadowManager : MonoBehaviour
 		this._transform.position = new Vector3(this.target.position.x, PlayerMovementMotor.lastGroundedYPos, this.target.position.z);
 		if (Mathf.Round(this._transform.position.y) > Mathf.Round(this.target.position.y))
 		{
-			float num = 0f;
 			Color color = this._material.color;
-			float num2;
-			color.a = num2 = num;
-			Color color2;
-			this._material.color = color2 = color;
+			color.a = 0f;
+			this._material.color = color;
 		}
 		else
 		{
-			float num3 = 0.5f - (this.target.position.y - this._transform.position.y) * 0.25f;
-			Color color3 = this._material.color;
-			float num4;
-			color3.a = num4 = num3;
-			Color color4;
-			this._material.color = color4 = color3;
+			float alpha = 0.5f - (this.target.position.y - this._transform.position.y) * 0.25f;
+			Color color = this._material.color;
+			color.a = alpha;
+			this._material.color = color;
 		}
 	}
 

@@ -25,12 +25,9 @@ public class ShieldManager : MonoBehaviour
 		this.initShield = this.shield;
 		this.initHealth = this.health;
 		this._material = this.renderer.material;
-		float num = 0f;
 		Color color = this._material.color;
-		float num2;
-		color.a = num2 = num;
-		Color color2;
-		this._material.color = color2 = color;
+		color.a = 0f;
+		this._material.color = color;
 	}
 
 	public virtual void Restart()
@@ -39,12 +36,9 @@ public class ShieldManager : MonoBehaviour
 		this.health = this.initHealth;
 		GlobalVars.health = this.health;
 		GlobalVars.shield = this.shield;
-		float num = 1f;
 		Color color = this._material.color;
-		float num2;
-		color.a = num2 = num;
-		Color color2;
-		this._material.color = color2 = color;
+		color.a = 1f;
+		this._material.color = color;
 	}
 
 	public virtual IEnumerator SetVisible()
@@ -52,48 +46,39 @@ public class ShieldManager : MonoBehaviour
 		while (this._material.color.a < 1f)
 		{
 			Color color = this._material.color;
-			float num;
-			color.a = num = this._material.color.a + Time.deltaTime * 3f;
-			Color color2;
-			this._material.color = color2 = color;
+			color.a = this._material.color.a + Time.deltaTime * 3f;
+			this._material.color = color;
 			yield return null;
 		}
-		float num2 = Mathf.Min(this._material.color.a, 1f);
-		Color color3 = this._material.color;
-		float num3;
-		color3.a = num3 = num2;
-		Color color4;
-		this._material.color = color4 = color3;
+		float alpha = Mathf.Min(this._material.color.a, 1f);
+		Color finalColor = this._material.color;
+		finalColor.a = alpha;
+		this._material.color = finalColor;
 	}
 
 	public virtual void RestEnergy(int hitAmount)
 	{
 		if (this.shield == 0)
 		{
-			this.health -= (float) hitAmount;
+			this.health -= hitAmount;
 		}
 		else
 		{
-			this.health -= (float) hitAmount * Mathf.Abs(this.shield / this.initShield - 1f);
+			this.health -= hitAmount * Mathf.Abs(this.shield / this.initShield - 1f);
 		}
 		this.health = Mathf.Max(this.health, 0f);
-		this.shield -= (float) hitAmount;
+		this.shield -= hitAmount;
 		this.shield = Mathf.Max(this.shield, 0f);
-		float num = this.shield * 1f / this.initShield * 1f;
-		float num2 = num;
+		float shieldRatio = this.shield * 1f / this.initShield * 1f;
 		Color color = this._material.color;
-		float num3;
-		Color color2;
-		float num4;
-		color.a = num4 = num2;
-		Color color5;
-		this._material.color = color5 = color;
-		num3 = Mathf.Max(this._material.color.a, 0.4f);
-		color2 = this._material.color;
-		float num5;
-		color2.a = num5 = num3;
-		Color color6;
-		this._material.color = color6 = color2;
+		float clampedAlpha;
+		Color clampedColor;
+		color.a = shieldRatio;
+		this._material.color = color;
+		clampedAlpha = Mathf.Max(this._material.color.a, 0.4f);
+		clampedColor = this._material.color;
+		clampedColor.a = clampedAlpha;
+		this._material.color = clampedColor;
 		GlobalVars.health = this.health;
 		GlobalVars.shield = this.shield;
 		if (!GlobalVars.helpManager)
@@ -102,11 +87,11 @@ public class ShieldManager : MonoBehaviour
 		}
 		if (!(this.health / this.initHealth > 0.75f))
 		{
-			GlobalVars.helpManager.SendMessage("ShowText", new Vector2((float) 8, (float) 30));
+			GlobalVars.helpManager.SendMessage("ShowText", new Vector2(8, 30));
 		}
 		if (!(this.shield / this.initShield > 0.75f))
 		{
-			GlobalVars.helpManager.SendMessage("ShowText", new Vector2((float) 9, (float) 30));
+			GlobalVars.helpManager.SendMessage("ShowText", new Vector2(9, 30));
 		}
 	}
 
@@ -114,12 +99,10 @@ public class ShieldManager : MonoBehaviour
 	{
 		this.shield += this.initShield * amount;
 		this.shield = Mathf.Min(this.shield, this.initShield);
-		float num = this.shield / this.initShield;
+		float shieldRatio = this.shield / this.initShield;
 		Color color = this._material.color;
-		float num2;
-		color.a = num2 = num;
-		Color color2;
-		this._material.color = color2 = color;
+		color.a = shieldRatio;
+		this._material.color = color;
 		GlobalVars.shield = this.shield;
 	}
 
