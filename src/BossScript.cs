@@ -75,7 +75,7 @@ public class BossScript : UnityEngine.MonoBehaviour
             this.distance = UnityEngine.Vector3.Distance(this.transform.position, this.player.transform.position);
             this.flags = this.controller.Move(this.movement * this.speed * UnityEngine.Time.deltaTime);
             this.grounded = ((int)this.flags & (int)UnityEngine.CollisionFlags.Below) != 0;
-            if ((bool)this.animState)
+            if (this.animState)
             {
             }
             else if (!this.grounded || this.verticalSpeed == 0)
@@ -195,8 +195,8 @@ public class BossScript : UnityEngine.MonoBehaviour
             yield return new UnityEngine.WaitForSeconds(0.5f);
             UnityEngine.Object.Destroy(UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Bomb"), this.transform.position, UnityEngine.Quaternion.identity), 1);
             UnityEngine.Object.Destroy(this.gameObject, 0.5f);
-            int rand = UnityEngine.Random.Range(4, 10);
-            for (int i = 0; i < rand; i++)
+            int coinCount = UnityEngine.Random.Range(4, 10);
+            for (int i = 0; i < coinCount; i++)
                 UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Kopek1"), new UnityEngine.Vector3(this.transform.position.x, this.player.transform.position.y, this.transform.position.z) + new UnityEngine.Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 1, UnityEngine.Random.Range(-0.5f, 0.5f)), UnityEngine.Quaternion.identity);
             if (this.innerObject != null && GlobalVars.action != "DoorOpen")
                 UnityEngine.Object.Instantiate(this.innerObject, this.transform.position + new UnityEngine.Vector3(0, 6, 0), UnityEngine.Quaternion.identity);

@@ -55,29 +55,26 @@ public class DragonMovementMotor : MonoBehaviour {
     // reset, so the sprint check in FollowPlayer opens only in the gaps.
     InvokeRepeating("RandomDelay", 0, initDelay);
     InvokeRepeating("RandomRotation", 0, 0.5f);
-    var stateFly = this.animation["idle"];
-    var state = stateFly;
-    state.layer = 1;
-    state.enabled = false;
-    state.wrapMode = WrapMode.Once;
+    var state_idle = this.animation["idle"];
+    state_idle.layer = 1;
+    state_idle.enabled = false;
+    state_idle.wrapMode = WrapMode.Once;
     var state_die = this.animation["die"];
-    var state_1 = state_die;
-    state_1.layer = 1;
-    state_1.enabled = false;
+    state_die.layer = 1;
+    state_die.enabled = false;
     // ClampForever holds the last death frame until the object is destroyed.
-    state_1.wrapMode = WrapMode.ClampForever;
-    state_1.speed = 1.0f;
+    state_die.wrapMode = WrapMode.ClampForever;
+    state_die.speed = 1.0f;
     walk = this.animation["walk"];
     walk.layer = 1;
     walk.enabled = false;
     walk.wrapMode = WrapMode.Loop;
     walk.speed = 1.0f;
     var state_attack = this.animation["attack"];
-    var state_2 = state_attack;
-    state_2.layer = 1;
-    state_2.enabled = false;
-    state_2.wrapMode = WrapMode.Once;
-    state_2.speed = 3.0f;
+    state_attack.layer = 1;
+    state_attack.enabled = false;
+    state_attack.wrapMode = WrapMode.Once;
+    state_attack.speed = 3.0f;
   }
   
   public virtual void Update() {

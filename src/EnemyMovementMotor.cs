@@ -49,16 +49,14 @@ public class EnemyMovementMotor : MonoBehaviour {
     zigZagSpeed = Random.Range(1.0f, 2.0f) * factor;
     speed = Random.Range(0.5f, 1.0f);
     var state_die = this.animation["die"];
-    var state = state_die;
-    state.layer = 1;
-    state.enabled = false;
-    state.wrapMode = WrapMode.ClampForever;
-    state.speed = 1.0f;
+    state_die.layer = 1;
+    state_die.enabled = false;
+    state_die.wrapMode = WrapMode.ClampForever;
+    state_die.speed = 1.0f;
     var state_attack = this.animation["attack"];
-    var state_1 = state_attack;
-    state_1.layer = 1;
-    state_1.enabled = false;
-    state_1.wrapMode = WrapMode.Once;
+    state_attack.layer = 1;
+    state_attack.enabled = false;
+    state_attack.wrapMode = WrapMode.Once;
     // Seconds of physics time spent dropping under gravity before flight begins.
     landing = 2;
   }
@@ -91,12 +89,12 @@ public class EnemyMovementMotor : MonoBehaviour {
       float stoppingMultiplier = 1.0f;
       // The desired velocity minus the current one, taken before the vertical clamp below changes
       // the velocity.
-      var tempForce = smoothedDirection * flyingSpeed + flyZigzag - rigidbody.velocity;
+      var steeringForce = smoothedDirection * flyingSpeed + flyZigzag - rigidbody.velocity;
       // Caps upward velocity at 2; downward speed is left unlimited.
-      var temp = Mathf.Min(rigidbody.velocity.y, 2.0f);
-      var temp2 = _rigidbody.velocity;
-      temp2.y = temp;
-      _rigidbody.velocity = temp2;
+      var cappedY = Mathf.Min(rigidbody.velocity.y, 2.0f);
+      var velocity = _rigidbody.velocity;
+      velocity.y = cappedY;
+      _rigidbody.velocity = velocity;
       movementTarget = player.position;
       float distance = Vector3.Distance(_transform.position, player.transform.position);
       // threatRange is set by Update. The enemy stops, damage is checked once the attack clip
@@ -114,10 +112,10 @@ public class EnemyMovementMotor : MonoBehaviour {
         // further off than that, or recharge is still running, it brakes with a reversed force and
         // turns faster by oriantationMultiplier.
         if(Vector3.Dot(flyTarget, _transform.forward) <= 0.8f || !(rechargeTimer < 0)) {
-          _rigidbody.AddForce(-tempForce * backtrackIntensity);
+          _rigidbody.AddForce(-steeringForce * backtrackIntensity);
           stoppingMultiplier = oriantationMultiplier;
         }
-        else _rigidbody.AddForce(tempForce);
+        else _rigidbody.AddForce(steeringForce);
         var direction = smoothedDirection;
         if(direction == Vector3.zero) _rigidbody.angularVelocity = Vector3.zero;
         else {
@@ -208,10 +206,9 @@ public class EnemyMovementMotor : MonoBehaviour {
     // Water turns gravity off and sets the vertical speed to 5 upward.
     if(col.tag == "Water") {
       _rigidbody.useGravity = false;
-      var temp = 5;
-      var temp2 = _rigidbody.velocity;
-      temp2.y = temp;
-      _rigidbody.velocity = temp2;
+      var velocity = _rigidbody.velocity;
+      velocity.y = 5;
+      _rigidbody.velocity = velocity;
     }
   }
   
@@ -219,10 +216,10 @@ public class EnemyMovementMotor : MonoBehaviour {
     // Touching the collider named Patalok moves the enemy 3 units below that object and puts its
     // rigidbody to sleep.
     if(col.collider.name == "Patalok") {
-      var temp = col.transform.position.y - 3;
-      var temp2 = transform.position;
-      temp2.y = temp;
-      this.transform.position = temp2;
+      var belowY = col.transform.position.y - 3;
+      var position = transform.position;
+      position.y = belowY;
+      this.transform.position = position;
       this.rigidbody.Sleep();
     }
   }

@@ -18,12 +18,12 @@ public class FireBallManager : MonoBehaviour {
   /// Setup(true) starts the loop only once, guarded by isInvoking; Setup(false) stops every
   /// coroutine on this component.
   /// </summary>
-  public virtual void Setup(bool flag) {
-    if(flag && !isInvoking) {
+  public virtual void Setup(bool enable) {
+    if(enable && !isInvoking) {
       isInvoking = true;
       StartCoroutine("Manage");
     }
-    else if(!flag) {
+    else if(!enable) {
       isInvoking = false;
       StopAllCoroutines();
     }

@@ -35,7 +35,7 @@ public class MonsterScript : MonoBehaviour {
 	private bool isEscape;
 	private bool isAttack;
 	private bool isHunt;
-	private bool flag;
+	private bool moveAfterHit;
 	private float lastAttack;
 	private AnimationState walk;
 	private Quaternion lookRot;
@@ -103,12 +103,12 @@ public class MonsterScript : MonoBehaviour {
 		lookRot.x = 0;
 		lookRot.z = 0;
 		
-		// For two seconds after the player or this enemy was hit, the coin toss in flag decides
+		// For two seconds after the player or this enemy was hit, the coin toss in moveAfterHit decides
 		// whether it moves at all. When it moves, it keeps facing the player if an obstacle on
 		// layer 12 is within 3 units ahead, or was within the last second; otherwise it turns
 		// around.
 		if (Time.time - PlayerMovementMotor.lastHit <= 2|| Time.time - isHitted <= 2) {
-			if (flag) {
+			if (moveAfterHit) {
 				if (DetectObstacles()) {
 				} else if (Time.time - lastDetectTime <= 1) {
 				} else {
@@ -150,9 +150,9 @@ public class MonsterScript : MonoBehaviour {
 					lastAttack = Time.time;
 					
 					if (Random.value < 0.5f)
-						flag = true;
+						moveAfterHit = true;
 					else 
-						flag = false;
+						moveAfterHit = false;
 				}
 			}
 			
@@ -183,9 +183,9 @@ public class MonsterScript : MonoBehaviour {
 		isHitted = Time.time;
 		
 		if (Random.value < 0.5f)
-			flag = true;
+			moveAfterHit = true;
 		else 
-			flag = false;
+			moveAfterHit = false;
 			
 		if (health <= 0) {
 			animation["die"].wrapMode = WrapMode.PingPong;
