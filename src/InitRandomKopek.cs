@@ -42,21 +42,21 @@ public class InitRandomKopek : MonoBehaviour
 
     void Start()
     {
-        int num = PlayerPrefs.GetInt(Application.loadedLevelName);
+        int timesFinished = PlayerPrefs.GetInt(Application.loadedLevelName);
 
-        if(num==0)
+        if(timesFinished==0)
         {
             kopekName="Kopek5";
         }
-        else if(num==1)
+        else if(timesFinished==1)
         {
             kopekName="Kopek4";
         }
-        else if(num==2)
+        else if(timesFinished==2)
         {
             kopekName="Kopek3";
         }
-        else if(num==3)
+        else if(timesFinished==3)
         {
             kopekName="Kopek2";
         }
@@ -98,12 +98,12 @@ public class InitRandomKopek : MonoBehaviour
         }
     }
 
-    IEnumerator ManageKopeks(KopekConfig kopeks)
+    IEnumerator ManageKopeks(KopekConfig config)
     {
         int i=0;
-        while(i<kopeks.amount)
+        while(i<config.amount)
         {
-            yield return StartCoroutine(AddKopek(RandomCircle(kopeks.initPoint.position,kopeks.radio),kopekName));
+            yield return StartCoroutine(AddKopek(RandomCircle(config.initPoint.position,config.radio),kopekName));
             i++;
         }
     }

@@ -77,13 +77,13 @@ public class MakeAction : MonoBehaviour {
 				// Rises only after 0.1 s with no Action call, at 2 units per second, capped at the
 				// start height. An executed button stays down.
 				if (Time.time - lastTime > 0.1f) {
-					float y1 = _transform.position.y + (Time.deltaTime * 2);
+					float y = _transform.position.y + (Time.deltaTime * 2);
 					
-					_transform.position = new Vector3(_transform.position.x, y1, _transform.position.z);
+					_transform.position = new Vector3(_transform.position.x, y, _transform.position.z);
 					
-					y1 = Mathf.Min(yPosStart, _transform.position.y);
+					y = Mathf.Min(yPosStart, _transform.position.y);
 				
-					_transform.position = new Vector3(_transform.position.x, y1, _transform.position.z);
+					_transform.position = new Vector3(_transform.position.x, y, _transform.position.z);
 				}
 			}
 		}

@@ -9,7 +9,7 @@ public class PlayerAreaManager : UnityEngine.MonoBehaviour
 
     public virtual void OnTriggerEnter(UnityEngine.Collider col)
     {
-        if ((((UnityEngine.Component) col).tag == "Monster"))
+        if ((col.tag == "Monster"))
         {
             GlobalVars.enemiesInArea++;
         }
@@ -17,7 +17,7 @@ public class PlayerAreaManager : UnityEngine.MonoBehaviour
 
     public virtual void OnTriggerExit(UnityEngine.Collider col)
     {
-        if ((((UnityEngine.Component) col).tag == "Monster"))
+        if ((col.tag == "Monster"))
         {
             GlobalVars.enemiesInArea--;
         }

@@ -25,23 +25,23 @@ public class PlayerAudioManager : UnityEngine.MonoBehaviour
     }
     public virtual void Start()
     {
-        this.controller = ((UnityEngine.CharacterController) ((UnityEngine.Component) this).GetComponent(typeof(UnityEngine.CharacterController)));
-        this.playerMovement = ((PlayerMovementMotor) ((UnityEngine.Component) this).GetComponent(typeof(PlayerMovementMotor)));
+        this.controller = ((UnityEngine.CharacterController) this.GetComponent(typeof(UnityEngine.CharacterController)));
+        this.playerMovement = ((PlayerMovementMotor) this.GetComponent(typeof(PlayerMovementMotor)));
         this.teleportClip = (UnityEngine.AudioClip) UnityEngine.Resources.Load("Sounds/teleport", typeof(UnityEngine.AudioClip));
         this.StartCoroutine("Manager");
     }
 
     public virtual void Update()
     {
-        if ((System.Math.Abs(GlobalVars.isSound-1)!=0)&&((UnityEngine.Component) this).audio.volume==0)
+        if ((System.Math.Abs(GlobalVars.isSound-1)!=0)&&this.audio.volume==0)
         {
-            ((UnityEngine.Component) this).audio.volume = 1f;
+            this.audio.volume = 1f;
         }
         else
         {
-            if ((System.Math.Abs(GlobalVars.isSound-1)==0)&&((UnityEngine.Component) this).audio.volume==1)
+            if ((System.Math.Abs(GlobalVars.isSound-1)==0)&&this.audio.volume==1)
             {
-                ((UnityEngine.Component) this).audio.volume = 0f;
+                this.audio.volume = 0f;
             }
         }
     }
@@ -52,21 +52,21 @@ public class PlayerAudioManager : UnityEngine.MonoBehaviour
         {
             if (!(GlobalVars.inAction))
             {
-                moveSpeed = new UnityEngine.Vector3(((UnityEngine.Vector3) this.controller.velocity).x, 0f, ((UnityEngine.Vector3) this.controller.velocity).z).magnitude;
+                moveSpeed = new UnityEngine.Vector3(this.controller.velocity.x, 0f, this.controller.velocity.z).magnitude;
                 if ((this.controller.isGrounded))
                 {
                     if (!(moveSpeed<=1)&&(!(this.yieldTime>0)))
                     {
-                        ((UnityEngine.Component) this).audio.clip = this.run;
-                        ((UnityEngine.Component) this).audio.Play();
+                        this.audio.clip = this.run;
+                        this.audio.Play();
                         this.yieldTime = this.run.length;
                     }
                     else
                     {
                         if ((!(moveSpeed>1)&&!(this.yieldTime>0)))
                         {
-                            ((UnityEngine.Component) this).audio.clip = this.idle;
-                            ((UnityEngine.Component) this).audio.Play();
+                            this.audio.clip = this.idle;
+                            this.audio.Play();
                             this.yieldTime = this.idle.length;
                         }
                     }
@@ -75,21 +75,21 @@ public class PlayerAudioManager : UnityEngine.MonoBehaviour
                 {
                     if ((!(this.yieldTime>0)))
                     {
-                        ((UnityEngine.Component) this).audio.clip = this.idle;
-                        ((UnityEngine.Component) this).audio.Play();
+                        this.audio.clip = this.idle;
+                        this.audio.Play();
                         this.yieldTime = this.idle.length;
                     }
                 }
             }
             this.yieldTime -= UnityEngine.Time.deltaTime;
-            yield return (UnityEngine.Object) null;
+            yield return null;
         }
     }
 
     public virtual System.Collections.IEnumerator Run()
     {
-        ((UnityEngine.Component) this).audio.clip = this.run;
-        ((UnityEngine.Component) this).audio.Play();
+        this.audio.clip = this.run;
+        this.audio.Play();
         yield return new UnityEngine.WaitForSeconds(this.run.length);
     }
 
@@ -98,78 +98,78 @@ public class PlayerAudioManager : UnityEngine.MonoBehaviour
         if ((clip == "jump"))
         {
             this.yieldTime = this.jump.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.jump);
+            this.audio.PlayOneShot(this.jump);
             return;
         }
         if ((clip == "djump"))
         {
             this.yieldTime = this.djump.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.djump);
+            this.audio.PlayOneShot(this.djump);
             return;
         }
         if ((clip == "land"))
         {
             this.yieldTime = this.land.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.land);
+            this.audio.PlayOneShot(this.land);
             return;
         }
         if ((clip == "die"))
         {
             this.yieldTime = this.die.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.die);
+            this.audio.PlayOneShot(this.die);
             return;
         }
         if ((clip == "hit"))
         {
             this.yieldTime = this.hit.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.hit);
+            this.audio.PlayOneShot(this.hit);
             return;
         }
         if ((clip == "power"))
         {
             this.yieldTime = this.power.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.power);
+            this.audio.PlayOneShot(this.power);
             return;
         }
         if ((clip == "superpower"))
         {
             this.yieldTime = this.superPower.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.superPower);
+            this.audio.PlayOneShot(this.superPower);
             return;
         }
         if ((clip == "hitted"))
         {
             this.yieldTime = this.hitted.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.hitted);
+            this.audio.PlayOneShot(this.hitted);
             return;
         }
         if ((clip == "pickup"))
         {
             this.yieldTime = this.pickup.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.pickup);
+            this.audio.PlayOneShot(this.pickup);
             return;
         }
         if ((clip == "heart"))
         {
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.heart);
+            this.audio.PlayOneShot(this.heart);
             return;
         }
         if ((clip == "poison"))
         {
             this.yieldTime = this.poison.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.poison);
+            this.audio.PlayOneShot(this.poison);
             return;
         }
         if ((clip == "banali"))
         {
             this.yieldTime = this.banali.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.banali);
+            this.audio.PlayOneShot(this.banali);
             return;
         }
         if ((clip == "reborn"))
         {
             this.yieldTime = this.teleportClip.length;
-            ((UnityEngine.Component) this).audio.PlayOneShot(this.teleportClip);
+            this.audio.PlayOneShot(this.teleportClip);
         }
     }
 }

@@ -5,9 +5,9 @@ public class PlayerExtraCollider : UnityEngine.MonoBehaviour
     }
     public virtual void OnTriggerEnter(UnityEngine.Collider col)
     {
-        if ((((UnityEngine.Component) col).tag == "Monster"))
+        if ((col.tag == "Monster"))
         {
-            ((UnityEngine.Component) ((UnityEngine.Component) this).transform.parent).gameObject.SendMessage("SetMoveSpeed");
+            this.transform.parent.gameObject.SendMessage("SetMoveSpeed");
         }
     }
 }

@@ -314,8 +314,8 @@ public class PlayerMovementMotor : MonoBehaviour
 				}
 				if (Time.time-lastTriggerTime>0.5f) {
 				if (isMobile) {
-					JoystickBase base1=JoystickBase.GetInstance("stick");
-					position=new Vector2(base1.AxisX,base1.AxisY)*0.75f;
+					JoystickBase stick=JoystickBase.GetInstance("stick");
+					position=new Vector2(stick.AxisX,stick.AxisY)*0.75f;
 					PlayerTouchControl();
 				} else {
 					position = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
@@ -766,22 +766,22 @@ public class PlayerMovementMotor : MonoBehaviour
 	}
 	public virtual void RestCoins() {
 		int count=Random.Range(0,12);
-		int i=0;
-		for(; count > 0; count--,i+=5) 
+		int coinsLost=0;
+		for(; count > 0; count--,coinsLost+=5) 
 			Instantiate (Resources.Load ("Kopek1"), _transform.position+new Vector3(0,1,0),Quaternion.identity);
 		count=Random.Range(0,8);
-		for(; count > 0; count--,i+=10) 
+		for(; count > 0; count--,coinsLost+=10) 
 			Instantiate (Resources.Load ("Kopek2"), _transform.position+new Vector3(0,1,0),Quaternion.identity);
 		count=Random.Range(0,6);
-		for(; count > 0; count--,i+=15) 
+		for(; count > 0; count--,coinsLost+=15) 
 			Instantiate (Resources.Load ("Kopek3"), _transform.position+new Vector3(0,1,0),Quaternion.identity);
 		count=Random.Range(0,4);
-		for(; count > 0; count--,i+=20) 
+		for(; count > 0; count--,coinsLost+=20) 
 			Instantiate (Resources.Load ("Kopek4"), _transform.position+new Vector3(0,1,0),Quaternion.identity);
 		count=Random.Range(0,2);
-		for(; count > 0; count--,i+=25) 
+		for(; count > 0; count--,coinsLost+=25) 
 			Instantiate (Resources.Load ("Kopek5"), _transform.position+new Vector3(0,1,0),Quaternion.identity);
-		GlobalVars.coins-=i;
+		GlobalVars.coins-=coinsLost;
 		GlobalVars.coins=Mathf.Max(0,GlobalVars.coins);
 	}
 	public virtual void Reborn() {

@@ -6,7 +6,7 @@ public class QarerManager : MonoBehaviour {
 	public Material _material;
 	public int qarer;
 	private GameObject _camera;
-	private bool flag = false;
+	private bool doorOpened = false;
 	private AudioClip qarClip;
 	private AudioClip holyClip;
 	private Transform center;
@@ -41,13 +41,13 @@ public class QarerManager : MonoBehaviour {
 	qars = GameObject.Find("Qarer").GetComponentsInChildren<Transform>();
 	
 		
-	for(var a=1; a<qars.Length; a++){
+	for(var i=1; i<qars.Length; i++){
 		
-		if(qars[a].name == "Qar4"){
+		if(qars[i].name == "Qar4"){
 			continue;
 		}
 		
-		Destroy(Instantiate(Resources.Load("Flecha"), qars[a].position+new Vector3(0, 2, 0), Quaternion.identity), 19);
+		Destroy(Instantiate(Resources.Load("Flecha"), qars[i].position+new Vector3(0, 2, 0), Quaternion.identity), 19);
 		
 	}
 
@@ -58,8 +58,8 @@ public class QarerManager : MonoBehaviour {
 	
 	public void Update () {
 	
-	if(qarer <= 0 && !flag){
-			flag = true;
+	if(qarer <= 0 && !doorOpened){
+			doorOpened = true;
 			StartCoroutine(DoorOpen());
 		}
 	
@@ -79,17 +79,17 @@ public class QarerManager : MonoBehaviour {
 	}
 	
 	
-	public IEnumerator  Activate ( GameObject obj){
-		obj.collider.isTrigger = false;
+	public IEnumerator  Activate ( GameObject qar){
+		qar.collider.isTrigger = false;
 		_camera.SendMessage("Flash", new Color(1f, 1f, 1, 0.3f));
-		Destroy(Instantiate(Resources.Load("ManaBlue"), obj.transform.position, Quaternion.identity), 2);
+		Destroy(Instantiate(Resources.Load("ManaBlue"), qar.transform.position, Quaternion.identity), 2);
 		audio.clip = qarClip;
 		
 		audio.Play();
 		
 		yield return new WaitForSeconds(2f);
 		
-		obj.renderer.material = _material;
+		qar.renderer.material = _material;
 		
 		qarer--;
 		

@@ -100,13 +100,13 @@ public class Sidescroll : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		int tmp=PlayerPrefs.GetInt("RateIt");
-		if (tmp>=0)
+		int rateIt=PlayerPrefs.GetInt("RateIt");
+		if (rateIt>=0)
 		{
 			if(LevelLoad.first2==false)
 			{
-			tmp=tmp+1;
-			PlayerPrefs.SetInt("RateIt", tmp);
+			rateIt=rateIt+1;
+			PlayerPrefs.SetInt("RateIt", rateIt);
 			}
 		}
 		
@@ -436,9 +436,9 @@ public class Sidescroll : MonoBehaviour
 		isRestart=false;
 	}
 	
-	public void SetAction(string a){action=a;}
+	public void SetAction(string newAction){action=newAction;}
 	
-	public IEnumerator WideScreen(string a)
+	public IEnumerator WideScreen(string newAction)
 	{
 		controlPad.SetActiveRecursively(false);
 		camPoint=null;
@@ -464,7 +464,7 @@ public class Sidescroll : MonoBehaviour
 			yield return null;
 		}
 		
-		action=a;
+		action=newAction;
 	}
 	
 	public IEnumerator UnWideScreen()
